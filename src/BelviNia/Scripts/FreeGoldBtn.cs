@@ -1,0 +1,14 @@
+using DG.Tweening;
+using UnityEngine;
+using TJ.Ads;
+public class FreeGoldBtn : MonoBehaviour {
+
+    private void OnEnable()
+    {
+        if (TJCfg.adOpen)
+        {
+            return;
+        }
+            
+    }
+}
