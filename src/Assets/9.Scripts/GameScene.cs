@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using AdsLogicManager;
 
 public class GameScene : SceneCtrl
 {
@@ -99,7 +98,7 @@ public class GameScene : SceneCtrl
         {
             PlayerPrefs.SetInt("FirstStart", PlayerPrefs.GetInt("FirstStart") + 1);
         }
-        while (SceneManager.CurrentScene != SceneManager.SceneName.Title)
+        while (SceneManager.CurrentScene != SceneManager.SceneName.Game)
         {
             yield return new WaitForSeconds(0.2f);
         }

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using TJ.DevKit;
-using TJ.Ads;
+using VELMENEX.DevKit;
 public class Balloon : MonoBehaviour {
 
     public static Balloon instance;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using TJ;
-using TJ.Ads;
 using BelviNia.Rate;
 using Newtonsoft.Json;
 public class Commit : MonoBehaviour {

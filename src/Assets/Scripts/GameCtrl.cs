@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using TJ.Ads;
-using TJ.Ads.UI;
 public class GameCtrl : MonoBehaviour
 {
 

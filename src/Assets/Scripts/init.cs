@@ -1,5 +1,5 @@
 using UnityEngine;
-using TJ.DevKit;
+using VELMENEX.DevKit;
 
 public class init : MonoBehaviour {
 

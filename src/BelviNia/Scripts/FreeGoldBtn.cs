@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using TJ.Ads;
 public class FreeGoldBtn : MonoBehaviour {
 
     private void OnEnable()

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TJSDK;
-using Assets.Script;
 
 public class ExplanationScene : SceneCtrl
 {

@@ -199,7 +199,8 @@ public static class TJAds {
         RIGHT = 5,
         CENTER = 17,
         TOP = 48,
-        BOTTOM = 80
+        BOTTOM = 80,
+        GameScene
     }
 
     /// <summary>

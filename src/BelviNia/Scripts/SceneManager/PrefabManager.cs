@@ -20,6 +20,7 @@ public class PrefabManager : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        Init();
     }
 
     public void Init()

@@ -18,6 +18,8 @@ public class SoundManager : MonoBehaviour {
     {
         Instance = this;
         Init();
+        AS = gameObject.AddComponent<AudioSource>();
+        hitAS = gameObject.AddComponent<AudioSource>();
     }
 
     public void Init()

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using TJ.DevKit;
+using VELMENEX.DevKit;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -53,7 +53,7 @@ public class ReviveScene : SceneCtrl
                 break;
             case RuntimePlatform.Android:
                 TJAds.Param param = new TJAds.Param();
-                param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
+                param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
                 {
                     Debug.Log("看视频复活");
                     GameCtrl.Bo_GameRevive = false;
@@ -63,7 +63,7 @@ public class ReviveScene : SceneCtrl
                         return;
                     Debug.Log("奖励金币 50");
                 });
-                param.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
+                param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
                 {
                     TJSDKBase.Instance.ShowToast("暂无广告，请稍后尝试");
                 });
