@@ -224,10 +224,14 @@ public static class Program
                     break;
             }
         }
-        if (go.transform.parent != null && go.GetComponent<Text>() == null)
+        Vector3 p = go.transform.position, s = go.transform.localScale;
+        if (go.GetComponent<Graphic>() == null && go.GetComponent<CanvasGroup>() == null)
         {
-            Vector3 p = go.transform.position;
             sb.Append(string.Format(CultureInfo.InvariantCulture, " at ({0:0.00}, {1:0.00})", p.x, p.y));
+        }
+        if (s != Vector3.one)
+        {
+            sb.Append(string.Format(CultureInfo.InvariantCulture, " scale={0:0.###}", s.x));
         }
         return sb.ToString();
     }
