@@ -124,14 +124,24 @@ public static class Program
         targets.Add(go);
         foreach (object target in targets)
         {
-            foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+            foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
             {
                 ParameterInfo[] ps = m.GetParameters();
-                if (m.Name != method || ps.Length != (arg == null ? 0 : 1))
+                int given = arg == null ? 0 : 1;
+                if (m.Name != method || ps.Length < given || Array.FindIndex(ps, p => !p.IsOptional) >= given)
                 {
                     continue;
                 }
-                m.Invoke(target, arg == null ? new object[0] : new[] { Argument(ps[0].ParameterType, arg) });
+                object[] values = new object[ps.Length];
+                for (int i = 0; i < ps.Length; i++)
+                {
+                    values[i] = i < given ? Argument(ps[i].ParameterType, arg) : ps[i].DefaultValue;
+                }
+                object result = m.Invoke(m.IsStatic ? null : target, values);
+                if (m.ReturnType != typeof(void))
+                {
+                    Console.WriteLine(method + " -> " + (result is Array all ? all.Length + " items" : result));
+                }
                 return;
             }
         }
@@ -218,6 +228,9 @@ public static class Program
                     break;
                 case ParticleSystem particles:
                     sb.Append(particles.isPlaying ? " playing" : " stopped");
+                    break;
+                case AudioSource source:
+                    sb.Append(" audio=" + (source.clip != null ? source.clip.name : "none") + (source.isPlaying ? " playing" : " stopped") + " volume=" + source.volume.ToString("0.##", CultureInfo.InvariantCulture));
                     break;
                 case CircleCollider2D circle:
                     sb.Append(" radius=" + circle.radius.ToString("0.00", CultureInfo.InvariantCulture));

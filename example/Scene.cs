@@ -180,11 +180,12 @@ public static class Scene
         Txt("CancelBtn", commit.CommitPanel.transform, "暂不评价");
 
         var push = Obj("PushIconPanel", canvas.transform).AddComponent<PushIconPanel>();
-        push.icon_image = Img("Icon", push.transform, false);
-        push.icon_close = Img("Close", push.transform, false);
+        push.icon_image = Img("Icon", push.transform);
+        push.icon_close = Img("Close", push.transform);
         var insert = Obj("PushPannel", canvas.transform).AddComponent<PushPannel>();
-        insert.Insert_image = Img("Insert", insert.transform, false);
-        insert.Insert_close = Img("Close", insert.transform, false);
+        insert.Insert_image = Img("Insert", insert.transform);
+        insert.Insert_close = Img("Close", insert.transform);
+        push.icon_image.enabled = push.icon_close.enabled = insert.Insert_image.enabled = insert.Insert_close.enabled = false;
 
         BuildTitle(canvas.transform);
         BuildGame(canvas.transform, gameObj);
@@ -534,6 +535,6 @@ public static class Scene
 
     static AudioClip Clip(string name)
     {
-        return new AudioClip { name = name };
+        return new AudioClip { name = name, length = 1f };
     }
 }

@@ -116,7 +116,9 @@ namespace UnityEngine
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool isPlaying { get { return playing && (loop || Time.unscaledD <= startedAt + (clip != null ? clip.length : 0) + 1e-9); } }
+        AudioClip shot;
+        double shotAt;
+        public bool isPlaying { get { return (playing && (loop || Time.unscaledD <= startedAt + (clip != null ? clip.length : 0) + 1e-9)) || (shot != null && Time.unscaledD <= shotAt + shot.length + 1e-9); } }
 
         public void Play()
         {
@@ -125,7 +127,7 @@ namespace UnityEngine
         }
         public void Stop() { playing = false; }
         public void Pause() { playing = false; }
-        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip) { shot = clip; shotAt = Time.unscaledD; }
         
         internal override void Wake() { if (playOnAwake && clip != null && enabled && !playing) Play(); }
         internal override void Sleep() { playing = false; }
