@@ -226,6 +226,9 @@ public static class Program
                 case Animator animator:
                     sb.Append(" animation=" + animator.playingState);
                     break;
+                case Animation clip:
+                    sb.Append(clip.isPlaying ? " animation=" + clip.playingClip : "");
+                    break;
                 case ParticleSystem particles:
                     sb.Append(particles.isPlaying ? " playing" : " stopped");
                     break;

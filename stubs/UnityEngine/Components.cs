@@ -136,7 +136,6 @@ namespace UnityEngine
     public sealed class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1;
-        public static bool pause { get; set; }
     }
 
     public sealed class Rigidbody : Component

@@ -138,10 +138,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                {
-                    if (need != null && !need.IsAbstract && GetComponent(need) == null) AddComponent(need);
-                }
+                if (!r.m_Type0.IsAbstract && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             }
             if (typeof(Transform).IsAssignableFrom(type)) return transform;
             Component c = EngineLoop.Attach(this, type);
@@ -240,7 +237,6 @@ namespace UnityEngine
         static Vector3 Div(Vector3 a, Vector3 b) { return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z); }
 
         public void Translate(Vector3 v, Space relativeTo = Space.Self) { position += relativeTo == Space.Self ? rotation * v : v; }
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -332,9 +328,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
 }

@@ -202,8 +202,7 @@ namespace UnityEngine
         {
             if (pressed == Input.held) return;
             Input.held = pressed;
-            if (pressed) Input.down = true;
-            else Input.up = true;
+            Input.down = pressed;
         }
         public static void PressKey(KeyCode key) { Input.keys.Add(key); }
 

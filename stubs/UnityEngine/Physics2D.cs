@@ -30,7 +30,6 @@ namespace UnityEngine
                 }
             }
         }
-        public bool isKinematic { get { return type == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
 
         internal override void Attached() { Physics2D.bodies.Add(this); }
     }
@@ -80,7 +79,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
     }
@@ -160,7 +158,7 @@ namespace UnityEngine
             object arg = other;
             if (!trigger)
             {
-                arg = new Collision2D { collider = other, otherCollider = self, rigidbody = other ? other.attachedRigidbody : null };
+                arg = new Collision2D { collider = other, rigidbody = other ? other.attachedRigidbody : null };
             }
             string name = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
             foreach (Component c in self.go.comps.ToArray())

@@ -58,20 +58,18 @@ namespace UnityEngine
     public static class Input
     {
         internal static Vector3 mouse;
-        internal static bool held, down, up;
+        internal static bool held, down;
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get { return mouse; } }
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButton(int button) { return button == 0 && (held || down); }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 
         internal static void EndFrame()
         {
             down = false;
-            up = false;
             keys.Clear();
         }
     }
@@ -146,7 +144,6 @@ namespace UnityEngine
         sealed class Store
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
@@ -181,21 +178,16 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { DeleteKey(key); S.ints[key] = value; }
-        public static void SetFloat(string key, float value) { DeleteKey(key); S.floats[key] = value; }
         public static void SetString(string key, string value) { DeleteKey(key); S.strings[key] = value; }
         public static int GetInt(string key, int defaultValue = 0) { return S.ints.TryGetValue(key, out int v) ? v : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0) { return S.floats.TryGetValue(key, out float v) ? v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return S.strings.TryGetValue(key, out string v) ? v : defaultValue; }
-        public static bool HasKey(string key) { return S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key); }
+        public static bool HasKey(string key) { return S.ints.ContainsKey(key) || S.strings.ContainsKey(key); }
 
         public static void DeleteKey(string key)
         {
             S.ints.Remove(key);
-            S.floats.Remove(key);
             S.strings.Remove(key);
         }
-
-        public static void DeleteAll() { store = new Store(); }
 
         public static void Save()
         {
@@ -232,7 +224,7 @@ namespace UnityEngine
             }
             else if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
             {
-                foreach (string ext in new[] { ".txt", ".json", ".bytes", ".csv" })
+                foreach (string ext in new[] { ".txt", ".json" })
                 {
                     if (!File.Exists(file + ext)) continue;
                     o = new TextAsset(File.ReadAllText(file + ext));

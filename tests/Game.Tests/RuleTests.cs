@@ -1,5 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
+using UnityEngine.UI;
+using VELMENEX.DevKit;
 using Xunit;
+using EventType = VELMENEX.DevKit.EventType;
 
 /// <summary>
 /// Rules the jobs rest on, called in-process (one collection: the game's statics are shared).
@@ -7,6 +15,11 @@ using Xunit;
 [Collection("in-process")]
 public class RuleTests
 {
+    static RuleTests()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PREFS", Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid().ToString("N") + ".json"));
+    }
+
     [Fact]
     public void LevelsConfig_gives_the_level_stages_then_end_of_level_then_last_level()
     {
@@ -20,5 +33,270 @@ public class RuleTests
         }
         Assert.Equal(-3, config.GetLevel(44));
         Assert.Equal(-2, config.GetLevel(45));
+    }
+
+    [Fact]
+    public void GiftScene_takes_a_code_of_its_family_length_and_range_once()
+    {
+        GameObject go = new GameObject("Gift");
+        go.SetActive(false);
+        GiftScene gift = go.AddComponent<GiftScene>();
+        gift.Tip = new GameObject("Tip").AddComponent<Text>();
+        gift.inputText = new GameObject("Input").AddComponent<InputField>();
+        go.SetActive(true);
+        GiftScene.HasGetBlueReward = GiftScene.HasGetRedReward = GiftScene.HasGet_4399Reward = GiftScene.HasGetChristmasReward = false;
+        Action refresh = () => { };
+        UIBalloonSkinTitleItem.CheckBalloonSkinTitleItem += refresh;
+        int gold = GameManager.Gold;
+        Func<string, string> sure = code => { gift.inputText.text = code; gift.Sure(); return gift.Tip.text; };
+        try
+        {
+            const string Bad = "请输入正确的兑换码";
+            Assert.Equal("恭喜", sure("BBLLA0001"));
+            Assert.Equal(gold + 10, GameManager.Gold);
+            Assert.Equal(9, GameManager.BalloonSkinID);
+            Assert.True(PlayerPrefs.HasKey("BalloonSkin9"));
+            Assert.Equal(Bad, sure("BBLLB00x1")); // bad digits: the FormatException branch replaces 恭喜
+            Assert.Equal(Bad, sure("BBLLA0002")); // second code of a used family
+            Assert.Equal(Bad, sure("BBLLB00001")); // a 9-long family with 10 characters
+            Assert.Equal(Bad, sure("BBFTN0001")); // a 10-long family with 9 characters
+            Assert.Equal(Bad, sure("BBLLD0001")); // no such family
+            Assert.Equal(Bad + "..", sure("BBLLB0000")); // the red family's own text
+            Assert.Equal(Bad + "..", sure("BBLLB5001"));
+            Assert.Equal(Bad, sure("BBFTN50001"));
+            Assert.Equal(gold + 10, GameManager.Gold);
+            Assert.Equal("恭喜", sure("BBLLB5000"));
+            Assert.Equal("恭喜", sure("BBFTN50000"));
+            Assert.Equal("恭喜", sure("ASDQQ00001"));
+            Assert.Equal(gold + 90, GameManager.Gold);
+            Assert.Equal(28, GameManager.BalloonSkinID);
+        }
+        finally
+        {
+            UIBalloonSkinTitleItem.CheckBalloonSkinTitleItem -= refresh;
+            UnityEngine.Object.DestroyImmediate(go);
+        }
+    }
+
+    [Fact]
+    public void TJAds_queue_falls_through_providers_and_runs_no_ad_when_none_is_ready()
+    {
+        foreach (TJAds.Api old in TJDK.GO.GetComponents<TJAds.Api>())
+        {
+            UnityEngine.Object.DestroyImmediate(old);
+        }
+        var log = new List<string>();
+        string platform = Environment.GetEnvironmentVariable("UNITY_PLATFORM");
+        Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
+        try
+        {
+            TestAds idle = TestAds.Add("idle", log, 1);
+            TJAds.ShowReward(Watch(log));
+            Assert.Equal(new[] { "idle ready? reward1", "idle ready? reward2", "idle ready? reward3", "没有广告" }, log);
+            UnityEngine.Object.DestroyImmediate(idle);
+
+            log.Clear();
+            TestAds full = TestAds.Add("full", log, 1);
+            TestAds empty = TestAds.Add("empty", log, 0); // counter 0 puts it first in the queue
+            TJAds.ShowReward(Watch(log));
+            Assert.Equal(new[] { "empty shows reward1", "full shows reward1", "曝光", "发放奖励", "关闭" }, log.Where(l => !l.Contains("ready?")));
+            UnityEngine.Object.DestroyImmediate(empty);
+            UnityEngine.Object.DestroyImmediate(full);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
+        }
+    }
+
+    static TJAds.Param Watch(List<string> log)
+    {
+        var param = new TJAds.Param { extraAd = false };
+        foreach (EventType e in new[] { EventType.曝光, EventType.发放奖励, EventType.关闭, EventType.没有广告 })
+        {
+            param.cbi.Add(e, () => log.Add(e.ToString()));
+        }
+        return param;
+    }
+
+    [Fact]
+    public void TJCfg_clamps_ratios_to_0_1_with_0_5_by_default_and_Ratio2Counter_turns_them_into_counts()
+    {
+        TJCfg.SetAdsRatio("normal", 2f);
+        TJCfg.SetAdsRatio("reward1", -1f);
+        try
+        {
+            Assert.Equal(new[] { 1f, 0f, 0.5f }, new[] { TJCfg.GetAdsRatio("normal"), TJCfg.GetAdsRatio("reward1"), TJCfg.GetAdsRatio("banner") });
+            Assert.Equal(new[] { -1f, 0f, 1f }, new[] { TJAds.CfgRatio2Counter(TJAds.Type.normal), TJAds.CfgRatio2Counter(TJAds.Type.reward1), TJAds.CfgRatio2Counter(TJAds.Type.banner) });
+            Assert.Equal(new[] { 0f, 1f, -1f }, new[] { TJAds.Ratio2Counter(0f), TJAds.Ratio2Counter(0.5f), TJAds.Ratio2Counter(1f) });
+        }
+        finally
+        {
+            TJCfg.SetAdsRatio("normal", 0.5f);
+            TJCfg.SetAdsRatio("reward1", 0.5f);
+        }
+    }
+
+    [Fact]
+    public void TJCfg_module_states_and_WaitForData_hold_actions_until_config_is_ready()
+    {
+        Assert.True(TJCfg.GetModuleState(TJCfg.ModuleType.yixin));
+        TJCfg.SetModuleState("yixin", "off");
+        Assert.False(TJCfg.GetModuleState(TJCfg.ModuleType.yixin));
+        TJCfg.SetModuleState("yixin", "on");
+        Assert.True(TJCfg.GetModuleState("yixin"));
+
+        bool config = TJCfg.config;
+        var ran = new List<string>();
+        TJCfg.config = false;
+        TJCfg.Api module = null;
+        try
+        {
+            TJCfg.WaitForData(() => ran.Add("no module"));
+            Assert.Equal(new[] { "no module" }, ran);
+            module = TJDK.GO.AddComponent<TJCfg.Api>();
+            TJCfg.WaitForData(() => ran.Add("a"));
+            TJCfg.WaitForData(() => ran.Add("b"));
+            Assert.Equal(new[] { "no module" }, ran);
+            TJCfg.config = true;
+            TJCfg.WaitForData(null);
+            TJCfg.WaitForData(null);
+            Assert.Equal(new[] { "no module", "a", "b" }, ran);
+        }
+        finally
+        {
+            TJCfg.config = config;
+            UnityEngine.Object.DestroyImmediate(module);
+        }
+    }
+
+    [Fact]
+    public void TimeManage_tells_a_new_day_and_counts_a_60_second_cooldown()
+    {
+        string yesterday = DateTime.Today.AddDays(-1).ToString("d");
+        Assert.True(TimeManage.CheckReceiveEnable());
+        TimeManage.SignNow();
+        Assert.False(TimeManage.CheckReceiveEnable());
+        TimeManage.lastReceiveDay = yesterday;
+        Assert.True(TimeManage.CheckReceiveEnable());
+        Assert.True(TimeManage.CheckTitleReceiveEnable());
+        TimeManage.SignTitleNow();
+        Assert.False(TimeManage.CheckTitleReceiveEnable());
+        TimeManage.lastTitleReceiveDay = yesterday;
+        Assert.True(TimeManage.CheckTitleReceiveEnable());
+
+        Assert.Equal(new[] { 0, 0 }, new[] { TimeManage.LeftTime(), TimeManage.TitleLeftTime() });
+        TimeManage.SetMinuteTargetTime();
+        Assert.InRange(TimeManage.LeftTime(), 58, 60);
+        Assert.Equal(0, TimeManage.TitleLeftTime());
+        TimeManage.SetTitleMinuteTargetTime();
+        Assert.InRange(TimeManage.TitleLeftTime(), 58, 60);
+    }
+}
+
+/// <summary>
+/// Rules that need the whole scene: the built example, one process per case, run side by side.
+/// </summary>
+public class GameRuleTests
+{
+    const string Level2 = "{\"ints\":{},\"floats\":{},\"strings\":{\"UnlockLevel1\":\"1\"}}";
+    static readonly string[] PlayLevel2 = { "call Canvas/Title LevelModeBtnClick", "call Canvas/SelectLevelPanel/Items/2 OnLevelItemClick", "wait 25", "show Canvas/Revive", "show Canvas/Title/GameTitle" };
+
+    // level 2 (stages 1, 2, 3) hits the balloon on its first stage (~19 s): a game over that may be revived
+    [Fact]
+    public void A_revivable_game_over_opens_Revive_with_ads_on_or_a_listed_channel_else_Title_or_fail_panel()
+    {
+        var listed = new[] { "jinli", "baidu", "oppo", "lenovo", "xiaomi", "4399", "meizu", "uc", "qihoo" };
+        var runs = listed.Select(c => Run("protect", Level2, "false", c, PlayLevel2)).ToList();
+        var adsOn = Run("protect", Level2, "true", "", PlayLevel2.Concat(new[] { "call Canvas/Revive Continue", "wait 30", "show Canvas/Revive", "show Canvas/Title/GameTitle" }).ToArray());
+        var unlisted = Run("protect", Level2, "false", "vivo", PlayLevel2);
+        var hole = Run("hole", "{\"ints\":{\"CurrentSelectLevelIndexPrefs\":1},\"floats\":{},\"strings\":{}}", "false", "",
+            "call Canvas/Title ChallengeModeBtnClick", "wait 3", "mouse 360 640 down", "mouse 700 1200", "wait 25", "show Canvas/Revive", "show Canvas/Game/Hole/FailPanel");
+
+        for (int i = 0; i < listed.Length; i++)
+        {
+            Assert.True(Shows(runs[i].Result, "Canvas/Revive").SequenceEqual(new[] { "shown" }), listed[i] + ":\n" + runs[i].Result);
+        }
+        // after one revive the next game over may not be revived: Title even with ads on
+        Assert.Equal(new[] { "shown", "hidden" }, Shows(adsOn.Result, "Canvas/Revive"));
+        Assert.Equal(new[] { "hidden", "shown" }, Shows(adsOn.Result, "Canvas/Title/GameTitle"));
+        Assert.Equal(new[] { "hidden" }, Shows(unlisted.Result, "Canvas/Revive"));
+        Assert.Equal(new[] { "shown" }, Shows(unlisted.Result, "Canvas/Title/GameTitle"));
+        Assert.Equal(new[] { "hidden" }, Shows(hole.Result, "Canvas/Revive"));
+        Assert.Equal(new[] { "shown" }, Shows(hole.Result, "Canvas/Game/Hole/FailPanel"));
+    }
+
+    [Fact]
+    public void Sign_in_is_due_with_no_date_or_an_earlier_one_and_not_again_today()
+    {
+        string today = DateTime.Now.Year + "," + DateTime.Now.Month + "," + DateTime.Now.Day;
+        DateTime y = DateTime.Now.AddDays(-1);
+        var runs = new[] { "-", y.Year + "," + y.Month + "," + y.Day, today }.Select(date => Run("hole",
+            "{\"ints\":{},\"floats\":{},\"strings\":{\"QianDao\":\"1,0,0,0,0,0,0\",\"QianDaoTime\":\"" + date + "\"}}", "false", "",
+            "wait 1.5", "show Canvas/HolePanel/QianDaoPanel", "call Canvas/HolePanel QianDaoSingleBtnClick", "show Canvas/HolePanel/Tips")).ToArray();
+
+        foreach (var due in runs.Take(2))
+        {
+            Assert.Equal(new[] { "shown" }, Shows(due.Result, "Canvas/HolePanel/QianDaoPanel"));
+            Assert.Equal(new[] { "hidden" }, Shows(due.Result, "Canvas/HolePanel/Tips"));
+            Assert.Contains("\"QianDaoTime\": \"" + today + "\"", due.Result); // signed and saved
+        }
+        Assert.Equal(new[] { "hidden" }, Shows(runs[2].Result, "Canvas/HolePanel/QianDaoPanel"));
+        Assert.Contains("Canvas/HolePanel/Tips: shown 今天已签到", runs[2].Result);
+    }
+
+    // what the game printed, then what it saved
+    static Task<string> Run(string mode, string saved, string adOpen, string channel, params string[] commands)
+    {
+        var game = new Game(saved);
+        game.Env["TJ_ADOPEN"] = adOpen;
+        game.Env["TJ_CHANNEL"] = channel;
+        return Task.Run(() => game.Run(mode, commands) + "\n" + game.Saved);
+    }
+
+    static string[] Shows(string output, string path)
+    {
+        return output.Split('\n').Where(l => l.StartsWith(path + ": ")).Select(l => l.Substring(path.Length + 2).Split(' ')[0]).ToArray();
+    }
+}
+
+/// <summary>
+/// An ads provider written for the queue test: "idle" is never ready, "empty" is ready but answers 没有广告,
+/// "full" shows an ad as a provider does (曝光, 发放奖励 for rewards, 关闭).
+/// </summary>
+public class TestAds : TJAds.Api
+{
+    string kind;
+    List<string> log;
+    float counter;
+
+    public static TestAds Add(string kind, List<string> log, float counter)
+    {
+        TestAds ads = TJDK.GO.AddComponent<TestAds>();
+        ads.kind = kind;
+        ads.log = log;
+        ads.counter = counter;
+        return ads;
+    }
+
+    public override float AdsCounter(TJAds.Type type) => counter;
+
+    public override bool ADReady(TJAds.Param param, TJAds.Type type)
+    {
+        log.Add(kind + " ready? " + type);
+        return kind != "idle";
+    }
+
+    public override void ShowAD(TJAds.Param param, TJAds.Type type)
+    {
+        log.Add(kind + " shows " + type);
+        if (kind == "empty")
+        {
+            param.cbi.Run(EventType.没有广告);
+            return;
+        }
+        param.cbi.Run(EventType.曝光);
+        param.cbi.Run(EventType.发放奖励);
+        param.cbi.Run(EventType.关闭);
     }
 }
