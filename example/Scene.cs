@@ -11,6 +11,7 @@ public static class Scene
     public const int StageCount = 37;
     public const int SkinCount = 29;
     public const int LevelItemCount = 10;
+    public const int LevelCount = 45;
 
     // 能安全通过气球的小节（第1关：32, 17, 27, 36），其余小节正中有一块会撞上气球
     static readonly HashSet<int> PassStages = new HashSet<int> { 17, 27, 32, 36 };
@@ -250,7 +251,7 @@ public static class Scene
 
         // 关卡进度条
         var bar = Obj("LevelBar", t).AddComponent<LevelActiveUI>();
-        bar.levelImgs = new Image[5];
+        bar.levelImgs = new Image[LevelCount];
         for (int i = 0; i < bar.levelImgs.Length; i++)
         {
             bar.levelImgs[i] = Img("Level" + (i + 1), bar.transform);

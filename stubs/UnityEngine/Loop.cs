@@ -156,6 +156,7 @@ namespace UnityEngine
             Time.unscaledD += 1.0 / 60;
             Time.frameDelta = Time.timeScale / 60f;
             Time.timeD += Time.frameDelta;
+            DestroyDue();
             foreach (MonoBehaviour b in behaviours.ToArray()) StartIfNeeded(b);
             fixedAcc += Time.frameDelta;
             while (fixedAcc >= Time.fixedDeltaTime - 1e-7)
@@ -175,17 +176,23 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines();
             foreach (MonoBehaviour b in behaviours.ToArray()) if (b.started && Live(b)) Send(b, "LateUpdate");
+            DestroyDue();
+            behaviours.RemoveAll(b => b.destroyed);
+            Physics2D.bodies.RemoveAll(b => b.destroyed);
+            Physics2D.colliders.RemoveAll(c => c.destroyed);
+            Camera.all.RemoveAll(c => c.destroyed);
+            Input.EndFrame();
+        }
+
+        // Destroy happens at the end of the frame; what the host's commands destroyed between frames goes before the next one starts.
+        static void DestroyDue()
+        {
             foreach (KeyValuePair<Object, double> d in doomed.ToArray())
             {
                 if (Time.timeD < d.Value - 1e-6) continue;
                 doomed.Remove(d);
                 DestroyNow(d.Key);
             }
-            behaviours.RemoveAll(b => b.destroyed);
-            Physics2D.bodies.RemoveAll(b => b.destroyed);
-            Physics2D.colliders.RemoveAll(c => c.destroyed);
-            Camera.all.RemoveAll(c => c.destroyed);
-            Input.EndFrame();
         }
 
         static bool Live(MonoBehaviour b) { return b.awoken && !b.destroyed && b.isActiveAndEnabled; }

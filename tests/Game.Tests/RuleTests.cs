@@ -36,51 +36,9 @@ public class RuleTests
     }
 
     [Fact]
-    public void GiftScene_takes_a_code_of_its_family_length_and_range_once()
-    {
-        GameObject go = new GameObject("Gift");
-        go.SetActive(false);
-        GiftScene gift = go.AddComponent<GiftScene>();
-        gift.Tip = new GameObject("Tip").AddComponent<Text>();
-        gift.inputText = new GameObject("Input").AddComponent<InputField>();
-        go.SetActive(true);
-        GiftScene.HasGetBlueReward = GiftScene.HasGetRedReward = GiftScene.HasGet_4399Reward = GiftScene.HasGetChristmasReward = false;
-        Action refresh = () => { };
-        UIBalloonSkinTitleItem.CheckBalloonSkinTitleItem += refresh;
-        int gold = GameManager.Gold;
-        Func<string, string> sure = code => { gift.inputText.text = code; gift.Sure(); return gift.Tip.text; };
-        try
-        {
-            const string Bad = "请输入正确的兑换码";
-            Assert.Equal("恭喜", sure("BBLLA0001"));
-            Assert.Equal(gold + 10, GameManager.Gold);
-            Assert.Equal(9, GameManager.BalloonSkinID);
-            Assert.True(PlayerPrefs.HasKey("BalloonSkin9"));
-            Assert.Equal(Bad, sure("BBLLB00x1")); // bad digits: the FormatException branch replaces 恭喜
-            Assert.Equal(Bad, sure("BBLLA0002")); // second code of a used family
-            Assert.Equal(Bad, sure("BBLLB00001")); // a 9-long family with 10 characters
-            Assert.Equal(Bad, sure("BBFTN0001")); // a 10-long family with 9 characters
-            Assert.Equal(Bad, sure("BBLLD0001")); // no such family
-            Assert.Equal(Bad + "..", sure("BBLLB0000")); // the red family's own text
-            Assert.Equal(Bad + "..", sure("BBLLB5001"));
-            Assert.Equal(Bad, sure("BBFTN50001"));
-            Assert.Equal(gold + 10, GameManager.Gold);
-            Assert.Equal("恭喜", sure("BBLLB5000"));
-            Assert.Equal("恭喜", sure("BBFTN50000"));
-            Assert.Equal("恭喜", sure("ASDQQ00001"));
-            Assert.Equal(gold + 90, GameManager.Gold);
-            Assert.Equal(28, GameManager.BalloonSkinID);
-        }
-        finally
-        {
-            UIBalloonSkinTitleItem.CheckBalloonSkinTitleItem -= refresh;
-            UnityEngine.Object.DestroyImmediate(go);
-        }
-    }
-
-    [Fact]
     public void TJAds_queue_falls_through_providers_and_runs_no_ad_when_none_is_ready()
     {
+        bool standIn = TJDK.GO.GetComponent<AdsStandIn>() != null; // only this test's providers on the SDK object
         foreach (TJAds.Api old in TJDK.GO.GetComponents<TJAds.Api>())
         {
             UnityEngine.Object.DestroyImmediate(old);
@@ -106,6 +64,10 @@ public class RuleTests
         finally
         {
             Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
+            if (standIn)
+            {
+                TJDK.GO.AddComponent<AdsStandIn>();
+            }
         }
     }
 
@@ -199,50 +161,80 @@ public class RuleTests
 /// </summary>
 public class GameRuleTests
 {
-    const string Level2 = "{\"ints\":{},\"floats\":{},\"strings\":{\"UnlockLevel1\":\"1\"}}";
-    static readonly string[] PlayLevel2 = { "call Canvas/Title LevelModeBtnClick", "call Canvas/SelectLevelPanel/Items/2 OnLevelItemClick", "wait 25", "show Canvas/Revive", "show Canvas/Title/GameTitle" };
-
-    // level 2 (stages 1, 2, 3) hits the balloon on its first stage (~19 s): a game over that may be revived
-    [Fact]
-    public void A_revivable_game_over_opens_Revive_with_ads_on_or_a_listed_channel_else_Title_or_fail_panel()
+    // level 2 (stages 1, 2, 3) hits the balloon on its first stage (~19 s), level 3 (17, 13, ...) on its second (~30 s)
+    static Task<string> PlayLevel(int level, int seconds, string adOpen, string channel, params string[] more)
     {
-        var listed = new[] { "jinli", "baidu", "oppo", "lenovo", "xiaomi", "4399", "meizu", "uc", "qihoo" };
-        var runs = listed.Select(c => Run("protect", Level2, "false", c, PlayLevel2)).ToList();
-        var adsOn = Run("protect", Level2, "true", "", PlayLevel2.Concat(new[] { "call Canvas/Revive Continue", "wait 30", "show Canvas/Revive", "show Canvas/Title/GameTitle" }).ToArray());
-        var unlisted = Run("protect", Level2, "false", "vivo", PlayLevel2);
-        var hole = Run("hole", "{\"ints\":{\"CurrentSelectLevelIndexPrefs\":1},\"floats\":{},\"strings\":{}}", "false", "",
-            "call Canvas/Title ChallengeModeBtnClick", "wait 3", "mouse 360 640 down", "mouse 700 1200", "wait 25", "show Canvas/Revive", "show Canvas/Game/Hole/FailPanel");
-
-        for (int i = 0; i < listed.Length; i++)
-        {
-            Assert.True(Shows(runs[i].Result, "Canvas/Revive").SequenceEqual(new[] { "shown" }), listed[i] + ":\n" + runs[i].Result);
-        }
-        // after one revive the next game over may not be revived: Title even with ads on
-        Assert.Equal(new[] { "shown", "hidden" }, Shows(adsOn.Result, "Canvas/Revive"));
-        Assert.Equal(new[] { "hidden", "shown" }, Shows(adsOn.Result, "Canvas/Title/GameTitle"));
-        Assert.Equal(new[] { "hidden" }, Shows(unlisted.Result, "Canvas/Revive"));
-        Assert.Equal(new[] { "shown" }, Shows(unlisted.Result, "Canvas/Title/GameTitle"));
-        Assert.Equal(new[] { "hidden" }, Shows(hole.Result, "Canvas/Revive"));
-        Assert.Equal(new[] { "shown" }, Shows(hole.Result, "Canvas/Game/Hole/FailPanel"));
+        return Run("protect", "{\"ints\":{},\"floats\":{},\"strings\":{\"UnlockLevel" + (level - 1) + "\":\"1\"}}", adOpen, channel,
+            new[] { "call Canvas/Title LevelModeBtnClick", "call Canvas/SelectLevelPanel/Items/" + level + " OnLevelItemClick", "wait " + seconds, "show Canvas/Revive", "show Canvas/Title/GameTitle" }
+            .Concat(more).ToArray());
     }
 
     [Fact]
-    public void Sign_in_is_due_with_no_date_or_an_earlier_one_and_not_again_today()
+    public async Task A_revivable_game_over_opens_Revive_with_ads_on_or_a_listed_channel_else_Title_or_fail_panel()
     {
-        string today = DateTime.Now.Year + "," + DateTime.Now.Month + "," + DateTime.Now.Day;
-        DateTime y = DateTime.Now.AddDays(-1);
-        var runs = new[] { "-", y.Year + "," + y.Month + "," + y.Day, today }.Select(date => Run("hole",
-            "{\"ints\":{},\"floats\":{},\"strings\":{\"QianDao\":\"1,0,0,0,0,0,0\",\"QianDaoTime\":\"" + date + "\"}}", "false", "",
-            "wait 1.5", "show Canvas/HolePanel/QianDaoPanel", "call Canvas/HolePanel QianDaoSingleBtnClick", "show Canvas/HolePanel/Tips")).ToArray();
+        var listed = new[] { "jinli", "baidu", "oppo", "lenovo", "xiaomi", "4399", "meizu", "uc", "qihoo" };
+        var runs = listed.Select(c => PlayLevel(2, 25, "false", c)).ToList();
+        runs.Add(PlayLevel(2, 25, "false", "vivo"));
+        runs.Add(PlayLevel(3, 36, "true", "", "call Canvas/Revive Continue", "wait 14", "show Canvas/Revive", "show Canvas/Title/GameTitle"));
+        // the hole's level 2, the hole dragged aside so that a piece reaches the balloon
+        runs.Add(Run("hole", "{\"ints\":{\"CurrentSelectLevelIndexPrefs\":1},\"floats\":{},\"strings\":{}}", "false", "",
+            "call Canvas/Title ChallengeModeBtnClick", "wait 3", "mouse 360 640 down", "mouse 700 1200", "wait 25", "show Canvas/Revive", "show Canvas/Game/Hole/FailPanel"));
+        string[] outputs = await Task.WhenAll(runs);
 
-        foreach (var due in runs.Take(2))
+        for (int i = 0; i < listed.Length; i++)
         {
-            Assert.Equal(new[] { "shown" }, Shows(due.Result, "Canvas/HolePanel/QianDaoPanel"));
-            Assert.Equal(new[] { "hidden" }, Shows(due.Result, "Canvas/HolePanel/Tips"));
-            Assert.Contains("\"QianDaoTime\": \"" + today + "\"", due.Result); // signed and saved
+            Assert.True(States(outputs[i], "Canvas/Revive").SequenceEqual(new[] { "shown" }), listed[i] + ":\n" + outputs[i]);
         }
-        Assert.Equal(new[] { "hidden" }, Shows(runs[2].Result, "Canvas/HolePanel/QianDaoPanel"));
-        Assert.Contains("Canvas/HolePanel/Tips: shown 今天已签到", runs[2].Result);
+        string unlisted = outputs[9], adsOn = outputs[10], hole = outputs[11];
+        Assert.Equal(new[] { "hidden" }, States(unlisted, "Canvas/Revive"));
+        Assert.Equal(new[] { "shown" }, States(unlisted, "Canvas/Title/GameTitle"));
+        // after one revive the next game over may not be revived: Title even with ads on
+        Assert.Equal(new[] { "shown", "hidden" }, States(adsOn, "Canvas/Revive"));
+        Assert.Equal(new[] { "hidden", "shown" }, States(adsOn, "Canvas/Title/GameTitle"));
+        Assert.Equal(new[] { "hidden" }, States(hole, "Canvas/Revive"));
+        Assert.Equal(new[] { "shown" }, States(hole, "Canvas/Game/Hole/FailPanel"));
+    }
+
+    [Fact]
+    public async Task GiftScene_takes_a_code_of_its_family_length_and_range_once()
+    {
+        var codes = new[]
+        {
+            "BBLLA0001", // blue: 恭喜, +10
+            "BBLLB00x1", // bad digits: the FormatException branch replaces 恭喜
+            "BBLLA0002", // second code of a used family
+            "BBLLB00001", "BBFTN0001", "BBLLD0001", // 9-long family with 10 characters, 10-long with 9, no such family
+            "BBLLB0000", "BBLLB5001", "BBFTN50001", // out of range (the red family has its own text)
+            "BBLLB5000", "BBFTN50000", "ASDQQ00001", // the top of each range: +10, +10, Christmas +60
+        };
+        string output = await Run("protect", null, "false", "", new[] { "call Canvas/Title OpenGift", "show Canvas/Title/Gold" }
+            .Concat(codes.SelectMany(c => new[] { "type Canvas/Gift/Input " + c, "call Canvas/Gift Sure", "show Canvas/Gift/Tip" }))
+            .Concat(new[] { "show Canvas/Title/Gold" }).ToArray());
+
+        const string Bad = "shown 请输入正确的兑换码";
+        Assert.Equal(new[] { "shown 恭喜", Bad, Bad, Bad, Bad, Bad, Bad + "..", Bad + "..", Bad, "shown 恭喜", "shown 恭喜", "shown 恭喜" }, Shows(output, "Canvas/Gift/Tip"));
+        Assert.Equal(new[] { "shown 0", "shown 90" }, Shows(output, "Canvas/Title/Gold"));
+        Assert.Contains("\"BalloonSkin9\": 0", output); // the blue skin is owned
+    }
+
+    [Fact]
+    public async Task Sign_in_is_due_with_no_date_or_an_earlier_one_and_not_again_today()
+    {
+        Func<DateTime, string> date = d => d.Year + "," + d.Month + "," + d.Day;
+        string today = date(DateTime.Now);
+        string[] outputs = await Task.WhenAll(new[] { "-", date(DateTime.Now.AddDays(-1)), today }.Select(saved => Run("hole",
+            "{\"ints\":{},\"floats\":{},\"strings\":{\"QianDao\":\"1,0,0,0,0,0,0\",\"QianDaoTime\":\"" + saved + "\"}}", "false", "",
+            "wait 1.5", "show Canvas/HolePanel/QianDaoPanel", "call Canvas/HolePanel QianDaoSingleBtnClick", "show Canvas/HolePanel/Tips")));
+
+        foreach (string due in outputs.Take(2))
+        {
+            Assert.Equal(new[] { "shown" }, States(due, "Canvas/HolePanel/QianDaoPanel"));
+            Assert.Equal(new[] { "hidden" }, States(due, "Canvas/HolePanel/Tips"));
+            Assert.Contains("\"QianDao\": \"1,1,0,0,0,0,0\"", due); // signed day 2 and saved today
+            Assert.Contains("\"QianDaoTime\": \"" + today + "\"", due);
+        }
+        Assert.Equal(new[] { "hidden" }, States(outputs[2], "Canvas/HolePanel/QianDaoPanel"));
+        Assert.Equal(new[] { "shown 今天已签到" }, Shows(outputs[2], "Canvas/HolePanel/Tips"));
     }
 
     // what the game printed, then what it saved
@@ -254,9 +246,15 @@ public class GameRuleTests
         return Task.Run(() => game.Run(mode, commands) + "\n" + game.Saved);
     }
 
+    // what each `show PATH` printed after "PATH: "
     static string[] Shows(string output, string path)
     {
-        return output.Split('\n').Where(l => l.StartsWith(path + ": ")).Select(l => l.Substring(path.Length + 2).Split(' ')[0]).ToArray();
+        return output.Split('\n').Where(l => l.StartsWith(path + ": ")).Select(l => l.Substring(path.Length + 2).Trim()).ToArray();
+    }
+
+    static string[] States(string output, string path)
+    {
+        return Shows(output, path).Select(s => s.Split(' ')[0]).ToArray();
     }
 }
 
