@@ -190,13 +190,13 @@ namespace UnityEngine
                 EnabledChanged();
             }
         }
-        public bool isActiveAndEnabled { get { return m_Enabled && go != null && go.activeInHierarchy; } }
+        internal bool isActiveAndEnabled { get { return m_Enabled && go != null && go.activeInHierarchy; } }
         internal virtual void EnabledChanged() { }
     }
 
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
@@ -207,7 +207,7 @@ namespace UnityEngine
         internal Transform() { }
 
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
-        public Quaternion localRotation { get { return lr; } set { lr = value; } }
+        internal Quaternion localRotation { get { return lr; } set { lr = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
         public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
         public Vector3 position
@@ -221,15 +221,15 @@ namespace UnityEngine
             set { lr = (object)parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 lossyScale { get { return (object)parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
+        internal Vector3 lossyScale { get { return (object)parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
             Vector3 q = lp + lr * Vector3.Scale(ls, p);
             return (object)parentT == null ? q : parentT.TransformPoint(q);
         }
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             if ((object)parentT != null) p = parentT.InverseTransformPoint(p);
             return Div(Quaternion.Inverse(lr) * (p - lp), ls);
@@ -247,7 +247,6 @@ namespace UnityEngine
         public Transform parent { get { return parentT; } set { SetParent(value, true); } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public Transform Find(string path)
         {
@@ -328,7 +327,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
+        internal Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
     }
 }

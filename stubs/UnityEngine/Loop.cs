@@ -47,8 +47,7 @@ namespace UnityEngine
         }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = EngineLoop.Method(GetType(), methodName);
             if (m == null)
@@ -56,19 +55,15 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            return EngineLoop.StartCoroutine(this, EngineLoop.Call(this, m, value) as IEnumerator, methodName);
+            return EngineLoop.StartCoroutine(this, EngineLoop.Call(this, m, null) as IEnumerator, methodName);
         }
         public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
-        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
+        internal void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
 
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0); }
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             EngineLoop.invokes.Add(new EngineLoop.Invocation { owner = this, name = methodName, at = Time.timeD + time, rate = repeatRate, frame = Time.frames });
         }
-        public void CancelInvoke() { CancelInvoke(null); }
         public void CancelInvoke(string methodName)
         {
             foreach (EngineLoop.Invocation i in EngineLoop.invokes)

@@ -50,12 +50,12 @@ namespace UnityEngine
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
-        public Vector3 normalized { get { return Normalize(this); } }
+        internal Vector3 normalized { get { return Normalize(this); } }
 
-        public static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > 1e-5f ? v / m : zero; }
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-        public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
-        public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+        internal static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > 1e-5f ? v / m : zero; }
+        internal static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+        internal static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
+        internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static float Angle(Vector3 from, Vector3 to)
         {
             float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
@@ -86,13 +86,13 @@ namespace UnityEngine
         public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
         // Unity's order: z, then x, then y.
-        public static Quaternion Euler(float x, float y, float z)
+        internal static Quaternion Euler(float x, float y, float z)
         {
             return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         }
-        public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
+        internal static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        internal static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             axis = axis.normalized;
             double h = angle * Mathf.Deg2Rad * 0.5;
@@ -100,7 +100,7 @@ namespace UnityEngine
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h));
         }
 
-        public static Quaternion Inverse(Quaternion q)
+        internal static Quaternion Inverse(Quaternion q)
         {
             float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
             if (n == 0) return identity;
@@ -152,7 +152,7 @@ namespace UnityEngine
             return v + q.w * t + Vector3.Cross(u, t);
         }
 
-        public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+        internal static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
         public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
         public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 
@@ -213,9 +213,9 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-        public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
+        internal const float PI = (float)Math.PI;
+        internal const float Deg2Rad = PI / 180f;
+        internal const float Rad2Deg = 180f / PI;
 
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int v) { return Math.Abs(v); }
@@ -227,7 +227,7 @@ namespace UnityEngine
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+        internal static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
     }

@@ -14,7 +14,7 @@ namespace UnityEngine
         float av;
 
         public float gravityScale { get; set; } = 1;
-        public float mass { get; set; } = 1;
+        internal float mass { get; set; } = 1;
         public Vector2 velocity { get { return v; } set { if (type != RigidbodyType2D.Static) v = value; } }
         public float angularVelocity { get { return av; } set { if (type != RigidbodyType2D.Static) av = value; } }
         public RigidbodyType2D bodyType
@@ -72,8 +72,8 @@ namespace UnityEngine
     {
         public Vector2 target { get; set; }
         public float frequency { get; set; } = 5;
-        public float dampingRatio { get; set; } = 1;
-        public float maxForce { get; set; } = 1000;
+        internal float dampingRatio { get; set; } = 1;
+        internal float maxForce { get; set; } = 1000;
     }
 
     public class Collision2D

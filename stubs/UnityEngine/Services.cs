@@ -239,23 +239,20 @@ namespace UnityEngine
     }
 
     // A real HTTP GET in the background; a coroutine yielding it waits until it is done.
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly Task<byte[]> task;
 
         public WWW(string url)
         {
-            this.url = url;
             task = http.GetByteArrayAsync(url);
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return task.IsCompleted; } }
         public string error { get { return task.IsFaulted ? task.Exception.GetBaseException().Message : task.IsCanceled ? "canceled" : null; } }
-        public byte[] bytes { get { return task.IsCompletedSuccessfully ? task.Result : new byte[0]; } }
+        internal byte[] bytes { get { return task.IsCompletedSuccessfully ? task.Result : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public override bool keepWaiting { get { return !isDone; } }
-        public void Dispose() { }
     }
 }
