@@ -137,7 +137,16 @@ public static class Program
                 {
                     values[i] = i < given ? Argument(ps[i].ParameterType, arg) : ps[i].DefaultValue;
                 }
-                object result = m.Invoke(m.IsStatic ? null : target, values);
+                object result;
+                try
+                {
+                    result = m.Invoke(m.IsStatic ? null : target, values);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException); // 如 Unity 记下 OnClick 里抛出的异常
+                    return;
+                }
                 if (m.ReturnType != typeof(void))
                 {
                     Console.WriteLine(method + " -> " + (result is Array all ? all.Length + " items" : result));

@@ -327,8 +327,13 @@ public static class Scene
         var fail = Obj("FailPanel", t, 0, 0, false);
         manager.failPanel = fail.AddComponent<CanvasGroup>();
         FinishPanel(fail.transform, HoleFinishPanel.PanelType.fail);
-        Txt("RestartBtn", fail.transform, "重新开始");
-        Txt("HomeBtn", fail.transform, "主页");
+        // 编辑器里两个按钮的 OnClick：调用管理器，并隐藏失败面板
+        var restart = Txt("RestartBtn", fail.transform, "重新开始").gameObject.AddComponent<Button>();
+        restart.onClick.AddListener(manager.HoleGameReStart);
+        restart.onClick.AddListener(() => fail.SetActive(false));
+        var home = Txt("HomeBtn", fail.transform, "主页").gameObject.AddComponent<Button>();
+        home.onClick.AddListener(manager.HoleGameHomeClick);
+        home.onClick.AddListener(() => fail.SetActive(false));
         manager.pauseImg = Img("PauseBtn", t);
     }
 

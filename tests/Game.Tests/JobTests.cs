@@ -42,7 +42,8 @@ public class JobTests
         var g = new Game();
         var c = L("call Canvas/Title EndLessModeBtnClick; wait 0.3; show Canvas/Game; wait 2.7; show Canvas/Game/Score/Text; wait 2; show Canvas/Game/Score/Text")
             .Concat(Enumerable.Repeat(L("wait 0.5; show Canvas/Game/WhiteShine"), 90).SelectMany(x => x))
-            .Concat(L("show Canvas/Title/GameTitle; show Canvas/Title/GameOver; show Canvas/Title/Record; show Canvas/Game/Score/Text"));
+            .Concat(L("show Canvas/Title/GameTitle; show Canvas/Title/GameOver; show Canvas/Title/Record; show Canvas/Game/Score/Text"))
+            .Concat(Enumerable.Repeat("call GameObj GetRandomStageID", 70));
         string o = g.Run("protect", c.ToArray());
 
         Shown(true, o, "Canvas/Game");
@@ -56,6 +57,9 @@ public class JobTests
         Assert.True(record > 100 && record == score.Last());
         Assert.Equal(record, Int(g.Saved, "ScoreRecord"));
         Assert.True(Int(g.Saved, "Gold") >= 1, "a passed stage gives a coin");
+        // every id but the last is drawn before the list is refilled, and the last never comes
+        Assert.Equal(Enumerable.Range(1, 35), Regex.Matches(o, @"GetRandomStageID -> (\d+)").Select(m => int.Parse(m.Groups[1].Value)).Distinct().Order());
+        Assert.Equal(70, Regex.Matches(o, "GetRandomStageID -> ").Count);
     }
 
     // Level or Crazy mode: item 2 locked, item 1 played to the end, the panel again, Back
@@ -188,21 +192,21 @@ public class JobTests
         string o = new Game(Save("\"CurrentSelectLevelIndexPrefs\":1")).Run("hole", L("call Canvas/Title ChallengeModeBtnClick; wait 2.5; "
             + $"mouse 360 640 down; mouse 60 1140; wait 2; call {H} HoleGamePause; show {H}/Score; show {H}/PauseBtn; wait 2; show {H}/Score; "
             + $"call {H} HoleContinueClick; wait 1; show {H}/Score; {GetGold}; wait 22; show {H}/FailPanel; show {H}/FailPanel/BestScore; {GetGold}; "
-            + $"call {H} HoleGameReStart; wait 3; call {H} HoleGameHomeClick; wait 1; show Canvas/Title"));
+            + $"click {H}/FailPanel/RestartBtn; wait 3; show {H}/FailPanel; wait 25; show {H}/FailPanel; click {H}/FailPanel/HomeBtn; wait 1; "
+            + $"show Canvas/Title; show {H}/FailPanel"));
 
         int[] score = Shows(o, H + "/Score").Select(Number).ToArray();
         Assert.Equal(score[0], score[1]); // paused
         Assert.Contains("color=(0.85,0.24,0.3,1)", Show(o, H + "/PauseBtn"));
         Assert.InRange(score[2] - score[1], 9, 11);
-        Shown(true, o, H + "/FailPanel");
+        // the panel hides on restart, the restarted level does not end at once, fails again, hides on home
+        Assert.Equal(new[] { "shown", "hidden", "shown", "hidden" }, Shows(o, H + "/FailPanel").Select(s => s.Split(' ')[0]));
         Assert.Matches(@"^shown 历史最高分  \d+$", Show(o, H + "/FailPanel/BestScore"));
-        Assert.Contains("星星数：0金币数：4", o);
+        Assert.Equal(2, Regex.Matches(o, "星星数：0金币数：4").Count); // the restart counts only its own attempt
         Assert.InRange(Gold(o, 1) - Gold(o, 0), 4, 5); // +4, and the passed stage's coin
         Assert.Equal(2, Regex.Matches(o, @"\[analytics\] LevelStart Level1").Count); // restarted
+        Assert.Contains("TJAds.ShowNormal", o); // the second failure's interstitial
         Shown(true, o, "Canvas/Title");
-        // the restarted level must not end at once on the piece that ended the last game
-        Assert.Single(Regex.Matches(o, "游戏结束\n"));
-        Assert.Single(Regex.Matches(o, @"\[analytics\] LevelFail Level1"));
     }
 
     [Fact]

@@ -293,6 +293,10 @@ public class GameScene : SceneCtrl
         // 关卡开始埋点
         if (GameCtrl.instance.gameMode == GameModel.hole)
         {
+            GameHoleManager.continueStageNum = 0;
+            GameHoleManager.TargetStageNum = Random.Range(1, 4);
+            GameHoleManager.getCoins = 0;
+            GameHoleManager.getStars = 0;
             TJSDKBase.Instance.AnalyzeStartLevel("Level" + GameManager.CurrentSelectLevelIndex);
             TJSDKBase.Instance.AnalyzeEvent("Game_Star", null);
         }

@@ -206,8 +206,9 @@ public class GameCtrl : MonoBehaviour
     //随机返回Stage ID
     public int GetRandomStageID()
     {
-        if (TotalIDList.Count == 0)
+        if (TotalIDList.Count <= 1)
         {
+            TotalIDList.Clear();
             for (int i = 1; i < PrefStage.Length; i++)
             {
                 TotalIDList.Add(i);
