@@ -207,6 +207,9 @@ public class JobTests
         Assert.Equal(2, Regex.Matches(o, @"\[analytics\] LevelStart Level1").Count); // restarted
         Assert.Contains("TJAds.ShowNormal", o); // the second failure's interstitial
         Shown(true, o, "Canvas/Title");
+        // the restarted level must not end at once on the piece that ended the last game: two games, two ends
+        Assert.Equal(2, Regex.Matches(o, "游戏结束\n").Count);
+        Assert.Equal(2, Regex.Matches(o, @"\[analytics\] LevelFail Level1").Count);
     }
 
     [Fact]
