@@ -128,7 +128,7 @@ public static class Program
             {
                 ParameterInfo[] ps = m.GetParameters();
                 int given = arg == null ? 0 : 1;
-                if (m.Name != method || ps.Length < given || Array.FindIndex(ps, p => !p.IsOptional) >= given)
+                if (m.Name != method || ps.Length < given || Array.FindLastIndex(ps, p => !p.IsOptional) >= given)
                 {
                     continue;
                 }

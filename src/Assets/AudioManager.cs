@@ -18,6 +18,11 @@ public class AudioManager : MonoBehaviour {
 		PlayMusic(0);
 	}
 
+	void OnDestroy(){
+		List_SoundAS.Clear();
+		List_MusicAS.Clear();
+	}
+
 	//开关
 	public static bool Switch{           
 		set{
@@ -86,6 +91,9 @@ public class AudioManager : MonoBehaviour {
 			{
 				PlayerPrefs.SetInt("SoundSwitch", 0);
 			}
+
+			foreach (AudioSource A in List_SoundAS)
+				A.volume = PlayerPrefs.GetInt("SoundSwitch");
 		}
 		
 		get{ 

@@ -106,6 +106,9 @@ public class SceneManager : MonoBehaviour //加载场景管理器
         LastChangeScene = CurrentScene;
         CloseAll();
         OpenScene(scenename);
+
+        if (_action != null)
+            _action();
     }
 
     IEnumerator IE_ChangeScene(SceneName scenename, System.Action _action = null)

@@ -151,7 +151,7 @@ public class Stage : MonoBehaviour
 				if(tempID == -2){
 					Debug.Log("通过了所有的关卡");
 				}
-				if(tempID==-1)
+				else if(tempID==-1)
 				{
 					Debug.Log("过关了");
 				}else 

@@ -332,6 +332,7 @@ public class TitleScene : SceneCtrl
 			GameHoleManager.TargetStageNum = UnityEngine.Random.Range (1, 4);
 			GameHoleManager.getCoins = 0;
 			GameHoleManager.getStars = 0;
+			GameManager.CurrentSelectLevelIndex = GameManager.GetCurrentSelectLevelIndexPrefs ();
 		}
 
 		if (GameCtrl.instance.gameMode == GameModel.hole) {

@@ -113,5 +113,6 @@ public class WhiteMesh : MonoBehaviour //无限模式的白色图块
 
     private void OnDestroy()
     {
+        propAnim.Kill();
     }
 }

@@ -262,7 +262,14 @@ public class JobTests
             (26.5, "show Canvas/Game/Score/Text"), (28.5, "show Canvas/Game/Score/Text") })));
         var no = Run("protect", Save("", "\"UnlockLevel1\":\"1\""), "oppo", L("call Canvas/Title LevelModeBtnClick; "
             + "call Canvas/SelectLevelPanel/Items/2 OnLevelItemClick; wait 25; show Canvas/Revive; call Canvas/Revive No; wait 0.5; show Canvas/Title"));
-        string a = await poor, b = await rich, c = await no;
+        // a phone with ads on: an ad revive, then the next game's revive runs out of time
+        const string Level2 = "call Canvas/Title LevelModeBtnClick; call Canvas/SelectLevelPanel/Items/2 OnLevelItemClick; wait 25; show Canvas/Revive; ";
+        var phone = new Game(Save("", "\"UnlockLevel1\":\"1\""));
+        phone.Env["UNITY_PLATFORM"] = "Android";
+        phone.Env["TJ_ADOPEN"] = "true";
+        var ad = Task.Run(() => phone.Run("protect", L(Level2 + "call Canvas/Revive Continue; wait 30; show Canvas/Revive; show Canvas/Title; "
+            + Level2 + "wait 13; show Canvas/Revive; show Canvas/Title")));
+        string a = await poor, b = await rich, c = await no, d = await ad;
 
         int[] count = Shows(a, "Canvas/Revive/Time").Where(s => s.StartsWith("shown")).Select(Number).ToArray();
         Assert.True(count.First() == 10 && count.Last() == 1 && count.Contains(5), string.Join(",", count));
@@ -273,6 +280,7 @@ public class JobTests
         Assert.Equal(Gold(a, 0), Gold(a, 1)); // less than 50: nothing
         Assert.Equal(new[] { "shown", "hidden" }, States(a, "Canvas/Revive"));
         Shown(true, a, "Canvas/Game/Hole/FailPanel"); // time out in the hole game
+        Assert.Equal(2, Regex.Matches(a, @"LevelFail Level1").Count); // one at the game over, one at the time-out
 
         Shown(true, c, "Canvas/Revive");
         Assert.Contains("[analytics] Event start_over", c);
@@ -287,6 +295,10 @@ public class JobTests
         Assert.DoesNotContain("(disabled)", Show(b, "GameObj/Balloon/Skin"));
         int[] score = Shows(b, "Canvas/Game/Score/Text").Select(Number).ToArray();
         Assert.InRange(score[1] - score[0], 19, 21);
+
+        Assert.Contains("看视频复活", d);
+        Assert.Equal(new[] { "shown", "hidden", "shown", "hidden" }, States(d, "Canvas/Revive"));
+        Assert.Equal(new[] { "shown", "shown" }, States(d, "Canvas/Title"));
     }
 
     [Fact]
@@ -577,7 +589,7 @@ public class JobTests
         Assert.Contains("[analytics] Event challenge_pattern", o);
         Assert.Contains("[analytics] LevelStart Level1", o);
         Assert.Contains("[analytics] LevelFail Level1", o);
-        Assert.Contains("[analytics] LevelFinish Level0", o);
+        Assert.Contains("[analytics] LevelFinish Level1", o);
     }
 
     [Fact]
@@ -603,14 +615,16 @@ public class JobTests
         const string M = "call Managers ", A = "call AudioManager ";
         var g = new Game();
         string o = g.Run("protect", L($"{M}Load Balloon/0.png; {M}New Bullet; show Bullet(Clone); {M}Play click; {M}PlayBGM; {M}set_SoundValue 5; "
-            + $"show Managers; {M}CloseBGM; show Managers; {A}PlaySound 1; {A}get_IsPlaying; show AudioManager; {A}Stop 1; {A}get_IsPlaying; "
-            + $"show AudioManager; {A}set_SoundSwitch False; {A}PlaySound 2; show AudioManager"));
+            + $"show Managers; {M}set_MusicState False; show Managers; {M}CloseBGM; show Managers; {A}InvokeRepeating PlayMusic; {A}PlaySound 1; "
+            + $"{A}get_IsPlaying; show AudioManager; {A}Stop 1; {A}get_IsPlaying; show AudioManager; {A}set_SoundSwitch False; {A}PlaySound 2; show AudioManager"));
         Assert.Contains("Load -> Balloon0 (UnityEngine.Sprite)", o);
         Assert.Contains("New -> Bullet(Clone) (UnityEngine.GameObject)", o);
         Assert.StartsWith("shown sprite=bullet", Show(o, "Bullet(Clone)"));
         string[] managers = Shows(o, "Managers"), audio = Shows(o, "AudioManager");
         Assert.Contains("audio=bgm playing volume=0.4", managers[0]);
-        Assert.DoesNotContain("audio=bgm", managers[1]);
+        Assert.Contains("audio=bgm playing volume=0 ", managers[1]); // music off
+        Assert.DoesNotContain("audio=bgm", managers[2]);
+        Assert.Contains("no method InvokeRepeating at AudioManager", o); // one argument for three
         Assert.Equal(new[] { "True", "False" }, Regex.Matches(o, @"get_IsPlaying -> (\w+)").Select(m => m.Groups[1].Value));
         Assert.Contains("audio=music0 playing volume=1 audio=sound1 playing volume=1", audio[0]);
         Assert.Contains("audio=sound1 stopped", audio[1]);

@@ -124,6 +124,12 @@ public class RuleTests
             TJCfg.WaitForData(null);
             TJCfg.WaitForData(null);
             Assert.Equal(new[] { "no module", "a", "b" }, ran);
+            // an action that waits for data again: each runs once, and the list is left empty
+            int waits = 0;
+            TJCfg.WaitForData(() => { if (waits++ == 0) TJCfg.WaitForData(() => ran.Add("c")); });
+            TJCfg.WaitForData(() => ran.Add("d"));
+            Assert.Equal(new[] { "no module", "a", "b", "c", "d" }, ran);
+            Assert.Equal(1, waits);
         }
         finally
         {

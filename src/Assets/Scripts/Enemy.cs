@@ -12,6 +12,7 @@ public class Enemy : MonoBehaviour {
     public float ForceHeight = -100;
 
     private Rigidbody2D _rb2d;
+    private Tweener gameOverTween;
     private Rigidbody2D RB2D
     {
         get
@@ -47,6 +48,11 @@ public class Enemy : MonoBehaviour {
         GameCtrl.GameOverEvent -= GameOver;
     }
 
+    void OnDestroy()
+    {
+        gameOverTween.Kill();
+    }
+
     void Update()
     {
         if (Style == GameCtrl.EnemyStyle.Sleep)
@@ -79,7 +85,7 @@ public class Enemy : MonoBehaviour {
             return;
         }
         float value = 1.0f;
-        DOTween.To(() => value, (x) => value = x, 0, 1).OnUpdate(() => {
+        gameOverTween = DOTween.To(() => value, (x) => value = x, 0, 1).OnUpdate(() => {
             RB2D.gravityScale *= 0.95f;
             RB2D.velocity *= 0.95f;
             RB2D.angularVelocity *= 0.95f;

@@ -513,7 +513,7 @@ public class HoleNewPanel : MonoBehaviour
             qiandaoTimeStr = "-";
         }
 
-        if (qiandaodataStr == "1,1,1,1,1,1,1")
+        if (qiandaodataStr == "1,1,1,1,1,1,1" && IsCanQianDao())
         {
             qiandaodataStr = "0,0,0,0,0,0,0";
             qiandaoTimeStr = "-";

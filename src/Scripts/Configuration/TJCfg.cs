@@ -82,7 +82,9 @@ public static class TJCfg {
             //配置就绪或没有配置模块时，执行等待队列
             if (config || apis.Length < 1)
             {
-                foreach (Action act in waitForDataList)
+                Action[] acts = waitForDataList.ToArray();
+                waitForDataList.Clear();
+                foreach (Action act in acts)
                 {
                     try
                     {
@@ -92,7 +94,6 @@ public static class TJCfg {
                         Debug.LogException(e);
                     }
                 }
-                waitForDataList.Clear();
             }          
         }
     }

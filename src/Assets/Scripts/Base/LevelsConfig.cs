@@ -157,17 +157,18 @@ public class LevelsConfig : MonoSingleMode<LevelsConfig>
         GameManager.HasEnterStageBeginLocalPositionFlag = false;
 
         //将当前已经通关的最新关卡归为零
+        int passLevelIndex = GameManager.CurrentSelectLevelIndex;
         GameManager.CurrentSelectLevelIndex = 0;
         
         //保存记录的最新的关卡为0
         GameManager.SetCurrentSelectLevelIndexPrefs(GameManager.CurrentSelectLevelIndex);
 
         //《流程统计》通关挑战关卡 game over
-        TJSDKBase.Instance.AnalyzeFinishLevel("ChallengeLevel" + GameManager.CurrentSelectLevelIndex);
+        TJSDKBase.Instance.AnalyzeFinishLevel("ChallengeLevel" + passLevelIndex);
         if (GameCtrl.instance.gameMode == GameModel.hole)
         {
             //《流程统计》通关挑战和经营关卡 game over
-            TJSDKBase.Instance.AnalyzeFinishLevel("Level" + GameManager.CurrentSelectLevelIndex);
+            TJSDKBase.Instance.AnalyzeFinishLevel("Level" + passLevelIndex);
         }
         //《事件》，已经通关全部挑战关卡
         TJSDKBase.Instance.AnalyzeEvent("PassAllChallengeLevel");

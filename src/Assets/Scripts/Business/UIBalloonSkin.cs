@@ -22,6 +22,10 @@ using System;
 			SkinImg.sprite = SpriteManager.Load(string.Format("Balloon/{0}.png", ID));
 			CheckSkin();
 		}
+
+		void OnDestroy () {
+			Check -= CheckSkin;
+		}
     	
     	// 离中心越远皮肤越小
     	void Update ()

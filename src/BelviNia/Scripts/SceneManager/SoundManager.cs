@@ -105,7 +105,7 @@ public class SoundManager : MonoBehaviour {
     {
         if (BGMAS!=null)
         {
-            if (SoundState && SoundValue>0)
+            if (MusicState && SoundState && SoundValue>0)
             {
                 BGMAS.volume = SoundValue / 10.0f *0.8f;
             }

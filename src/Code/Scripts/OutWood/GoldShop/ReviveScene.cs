@@ -10,10 +10,13 @@ public class ReviveScene : SceneCtrl
     public GameObject NoObj;
     private float ReadTime;
     private bool HasWatchAd;
+    private bool HasTimeOver;
 
     private void OnEnable()
     {
         this.ReadTime = 9.9f;
+        this.HasWatchAd = false;
+        this.HasTimeOver = false;
         this.NoObj.transform.DOKill();
         this.NoObj.transform.localScale = Vector3.zero;
         TJSDKBase.Instance.AnalyzeEvent("fh", null);
@@ -65,7 +68,12 @@ public class ReviveScene : SceneCtrl
                 });
                 param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
                 {
+                    HasWatchAd = false;
                     TJSDKBase.Instance.ShowToast("暂无广告，请稍后尝试");
+                });
+                param.cbi.Add(VELMENEX.DevKit.EventType.不发奖励, () =>
+                {
+                    HasWatchAd = false;
                 });
                 param.extraAd = false;
                 TJAds.ShowReward(param);
@@ -111,8 +119,9 @@ public class ReviveScene : SceneCtrl
 
     public void TimeOver()
     {
-        if (HasWatchAd)
+        if (HasWatchAd || HasTimeOver)
             return;
+        HasTimeOver = true;
         if (GameCtrl.instance.gameMode == GameModel.hole)
         {
             SceneManager.instance.CloseScene(SceneManager.SceneName.Revive);

@@ -41,6 +41,11 @@ public class UIBalloonSkinTitleItem : MonoBehaviour, IPointerDownHandler, IPoint
         CheckSkin();
     }
 
+    void OnDestroy()
+    {
+        CheckBalloonSkinTitleItem -= CheckSkin;
+    }
+
     /// <summary>
     /// 檢視目前皮膚
     /// </summary>
