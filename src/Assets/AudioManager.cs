@@ -161,7 +161,7 @@ public class AudioManager : MonoBehaviour {
 		List_SoundAS.Add(Instance.gameObject.AddComponent<AudioSource>());
 		List_SoundAS[List_SoundAS.Count - 1].playOnAwake = false;
 		List_SoundAS[List_SoundAS.Count - 1].clip = _ac;
-		List_SoundAS[List_SoundAS.Count - 1].volume = SoundSwitch ? _volume : 0;;
+		List_SoundAS[List_SoundAS.Count - 1].volume = SoundSwitch ? _volume : 0;
 		List_SoundAS[List_SoundAS.Count - 1].loop = _loop;
 		List_SoundAS[List_SoundAS.Count - 1].Play();
 	}

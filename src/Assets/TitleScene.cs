@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
@@ -65,10 +64,6 @@ public class TitleScene : SceneCtrl
 	public GameObject WatchAdBtn;
 	public Text WatchAdText;
 	public Text LeftTimeText;
-
-	private static Action jz;
-
-	private static Dictionary<string, int> ka;
 
 	public void WatchAdBtnClick ()
 	{

@@ -1,7 +1,5 @@
-using System;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class GameHoleManager : MonoBehaviour
@@ -56,7 +54,7 @@ public class GameHoleManager : MonoBehaviour
 
 	private void Awake()
 	{
-		GameHoleManager.instance = this;
+		instance = this;
 		this.canvasGroupSide = this.sideAnimTrans.GetComponent<CanvasGroup>();
 		this.superTimeImg = this.superBtn.transform.Find("TimeImg").GetComponent<Image>();
 		this.sideImg = this.circleAnim.transform.Find("Side").GetComponent<Image>();
@@ -72,8 +70,8 @@ public class GameHoleManager : MonoBehaviour
 			this.sideImg.color = this.sideColor;
 		});
 		this.sideWarningAnim.SetAutoKill(false);
-		this.sideWarningAnim.Pause<Tweener>();
-		this.superBtn.onClick.AddListener(new UnityAction(this.SuperBtnClick));
+		this.sideWarningAnim.Pause();
+		this.superBtn.onClick.AddListener(this.SuperBtnClick);
 	}
 
 	private void Update()
@@ -113,7 +111,7 @@ public class GameHoleManager : MonoBehaviour
 
 	public void SuperBtnClick()
 	{
-		UnityEngine.Debug.Log("金币数量：" + GameManager.Gold);
+		Debug.Log("金币数量：" + GameManager.Gold);
 		if (GameManager.Gold >= 10)
 		{
 			GameManager.Gold -= 10;
@@ -124,7 +122,7 @@ public class GameHoleManager : MonoBehaviour
 		}
 		if (this.sideWarningAnim.IsPlaying())
 		{
-			this.sideWarningAnim.Pause<Tweener>();
+			this.sideWarningAnim.Pause();
 		}
 		this.superTime = this.superTimeMax;
 		this.PlaySuperHole();
@@ -143,7 +141,7 @@ public class GameHoleManager : MonoBehaviour
 	{
 		if (this.sideWarningAnim.IsPlaying())
 		{
-			this.sideWarningAnim.Pause<Tweener>();
+			this.sideWarningAnim.Pause();
 		}
 		this.superTime = this.superTimeMax;
 		this.PlaySuperHole();
@@ -158,7 +156,7 @@ public class GameHoleManager : MonoBehaviour
 	{
 		if (this.sideWarningAnim.IsPlaying())
 		{
-			this.sideWarningAnim.Pause<Tweener>();
+			this.sideWarningAnim.Pause();
 		}
 		this.isSuperHole = false;
 		this.sideAnimTrans.gameObject.SetActive(false);
@@ -185,7 +183,7 @@ public class GameHoleManager : MonoBehaviour
 	public void HoleGamePause()
 	{
 		Time.timeScale = 0f;
-		this.pauseImg.color = new Color32(217, 62, 77, byte.MaxValue);
+		this.pauseImg.color = new Color32(217, 62, 77, 255);
 	}
 
 	public void HoleGameReStart()
@@ -233,21 +231,21 @@ public class GameHoleManager : MonoBehaviour
                 break;
             case RuntimePlatform.Android:
                 var param = new TJAds.Param();
-                param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, new Action(() =>
+                param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
                       {
                           Debug.Log("安卓 金币奖励x3");
                           DOTween.To(() => GameManager.Gold, (x) => GameManager.Gold = x, GameManager.Gold + getCoins * 3, 0.5f);
                           rewardBtn.gameObject.SetActive(false);
-                      }));
-                param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, new Action(() =>
+                      });
+                param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
                      {
                          TJSDKBase.Instance.ShowToast("暂无广告，请稍后尝试");
-                     }));
+                     });
                 param.extraAd = false;
                 TJAds.ShowReward(param);
                 break;
             default:
-                UnityEngine.Debug.Log("编辑器 金币奖励x3");
+                Debug.Log("编辑器 金币奖励x3");
                 DOTween.To(() => GameManager.Gold, (x) => GameManager.Gold = x, GameManager.Gold + getCoins * 3, 0.5f);
                 break;
         }

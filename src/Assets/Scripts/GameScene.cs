@@ -103,7 +103,7 @@ public class GameScene : SceneCtrl
             yield return new WaitForSeconds(0.2f);
         }
         yield return new WaitForSeconds(0.2f);
-        if (!!!GameCtrl.Bo_GameStart)
+        if (!GameCtrl.Bo_GameStart)
         {
             GameCtrl.GameStartEvent();
         }
@@ -138,8 +138,8 @@ public class GameScene : SceneCtrl
     {
         if (GameCtrl.instance.gameMode == GameModel.challenge)
         {
-            if (!!!GameCtrl.Bo_GameStart) return;
-            Vector2 _RealTarget = (Vector2)(StartV3 + (Vector3)(Camera.main.ScreenToWorldPoint(Input.mousePosition) - (StartTouchV3)));
+            if (!GameCtrl.Bo_GameStart) return;
+            Vector2 _RealTarget = StartV3 + (Camera.main.ScreenToWorldPoint(Input.mousePosition) - StartTouchV3);
             TargetCircle.Tjoint.target = _RealTarget + (_RealTarget - (Vector2)TargetCircle.transform.position) * 0.6f;
         }
     }

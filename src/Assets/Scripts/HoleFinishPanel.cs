@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class HoleFinishPanel : MonoBehaviour
 {
-	public HoleFinishPanel.PanelType panelType = HoleFinishPanel.PanelType.finish;
+	public PanelType panelType = PanelType.finish;
 
 	public Text bestScoreTxt;
 
@@ -20,7 +20,7 @@ public class HoleFinishPanel : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if (this.panelType == HoleFinishPanel.PanelType.finish)
+		if (this.panelType == PanelType.finish)
 		{
 			this.bestScoreTxt.text = "历史最高分  " + TitleScene.instance.bestScore;
 			if (GameManager.Score > TitleScene.instance.bestScore)
@@ -33,13 +33,7 @@ public class HoleFinishPanel : MonoBehaviour
 			}
 			this.currentLevelTxt.text = "关卡<color=#22B7B0>" + (GameManager.CurrentSelectLevelIndex + 1) + "</color>通过";
 			GameHoleManager.getCoins += 4;
-			UnityEngine.Debug.Log(string.Concat(new object[]
-			{
-				"星星数：",
-				GameHoleManager.getStars,
-				"金币数：",
-				GameHoleManager.getCoins
-			}));
+			Debug.Log("星星数：" + GameHoleManager.getStars + "金币数：" + GameHoleManager.getCoins);
 			for (int i = 0; i < this.stars.Length; i++)
 			{
 				if (i + 1 <= GameHoleManager.getStars)
@@ -56,15 +50,14 @@ public class HoleFinishPanel : MonoBehaviour
 			{
 				GameManager.Gold = x;
 			}, GameManager.Gold + GameHoleManager.getCoins, 0.5f);
-			UnityEngine.Debug.Log("广告屏蔽：" + TJCfg.adOpen);
+			Debug.Log("广告屏蔽：" + TJCfg.adOpen);
 			if (TJCfg.adOpen)
 			{
 				this.rewardBtnObj.SetActive(true);
 			}
 			else
 			{
-				string channel = ZenleLor.channel;
-				switch (channel)
+				switch (ZenleLor.channel)
 				{
 					case "jinli":
 					case "baidu":
@@ -93,13 +86,7 @@ public class HoleFinishPanel : MonoBehaviour
 				this.bestScoreTxt.text = "历史最高分  " + TitleScene.instance.bestScore;
 			}
 			GameHoleManager.getCoins += 4;
-			UnityEngine.Debug.Log(string.Concat(new object[]
-			{
-				"星星数：",
-				GameHoleManager.getStars,
-				"金币数：",
-				GameHoleManager.getCoins
-			}));
+			Debug.Log("星星数：" + GameHoleManager.getStars + "金币数：" + GameHoleManager.getCoins);
 			DOTween.To(() => GameManager.Gold, delegate(int x)
 			{
 				GameManager.Gold = x;

@@ -14,8 +14,8 @@ public class HoleStageManager : MonoBehaviour
 
 	private void Awake()
 	{
-		this.bgTrans = base.transform.Find("BG").transform;
-		this.stage = base.GetComponent<Stage>();
+		this.bgTrans = transform.Find("BG");
+		this.stage = GetComponent<Stage>();
 	}
 
 	private void Start()
@@ -24,7 +24,7 @@ public class HoleStageManager : MonoBehaviour
 		if (GameHoleManager.continueStageNum == GameHoleManager.TargetStageNum && this.whiteMeshs.Count > 0)
 		{
 			int index = UnityEngine.Random.Range(0, this.whiteMeshs.Count);
-			UnityEngine.Debug.Log("道具：" + index);
+			Debug.Log("道具：" + index);
 			if (this.whiteMeshs[index] != null)
 			{
 				this.whiteMeshs[index].SetProp();
@@ -34,12 +34,12 @@ public class HoleStageManager : MonoBehaviour
 
 	private void Update()
 	{
-		if (base.transform.name != "Stage0(Clone)" && !this.isDestroy && this.bgTrans.transform.localPosition.y < -this.stage.Height - 10f)
+		if (transform.name != "Stage0(Clone)" && !this.isDestroy && this.bgTrans.localPosition.y < -this.stage.Height - 10f)
 		{
 			this.isDestroy = true;
 			if (this.IsClear())
 			{
-				UnityEngine.Debug.Log("全部清除");
+				Debug.Log("全部清除");
 				GameCtrl.instance.score += 100f;
 				GameHoleManager.getCoins += 2;
 				GameHoleManager.getStars++;
@@ -52,14 +52,14 @@ public class HoleStageManager : MonoBehaviour
 	public void AddWhiteMesh()
 	{
 		this.whiteMeshs.Clear();
-		Transform transform = base.transform.Find("EnemyGroup");
-		Enemy[] componentsInChildren = transform.GetComponentsInChildren<Enemy>();
-		UnityEngine.Debug.Log("敌人数量：" + componentsInChildren.Length);
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Transform enemyGroup = transform.Find("EnemyGroup");
+		Enemy[] enemies = enemyGroup.GetComponentsInChildren<Enemy>();
+		Debug.Log("敌人数量：" + enemies.Length);
+		for (int i = 0; i < enemies.Length; i++)
 		{
-			if (componentsInChildren[i].Style != GameCtrl.EnemyStyle.Obstacle)
+			if (enemies[i].Style != GameCtrl.EnemyStyle.Obstacle)
 			{
-				WhiteMesh whiteMesh = componentsInChildren[i].gameObject.AddComponent<WhiteMesh>();
+				WhiteMesh whiteMesh = enemies[i].gameObject.AddComponent<WhiteMesh>();
 				this.whiteMeshs.Add(whiteMesh);
 			}
 		}
@@ -67,13 +67,13 @@ public class HoleStageManager : MonoBehaviour
 
 	public bool IsClear()
 	{
-		int num = 0;
+		int leftCount = 0;
 		if (this.whiteMeshs.Count > 0)
 		{
-			UnityEngine.Debug.Log("总数：" + this.whiteMeshs.Count);
-			num = this.whiteMeshs.Count;
-			UnityEngine.Debug.Log("剩余数量：" + num);
+			Debug.Log("总数：" + this.whiteMeshs.Count);
+			leftCount = this.whiteMeshs.Count;
+			Debug.Log("剩余数量：" + leftCount);
 		}
-		return num == 0;
+		return leftCount == 0;
 	}
 }

@@ -15,7 +15,7 @@ public class LevelActiveUI : MonoBehaviour
 	private void Awake()
 	{
 		GameManager.CurrentSelectLevelIndex = GameManager.GetCurrentSelectLevelIndexPrefs();
-		this.rectTrans = base.GetComponent<RectTransform>();
+		this.rectTrans = GetComponent<RectTransform>();
 		this.levelTxts = new Text[this.levelImgs.Length];
 		for (int i = 0; i < this.levelImgs.Length; i++)
 		{
@@ -30,11 +30,11 @@ public class LevelActiveUI : MonoBehaviour
 			else
 			{
 				this.levelImgs[i].transform.localScale = Vector3.one;
-				this.levelImgs[i].color = new Color32(186, 186, 186, byte.MaxValue);
-				this.levelTxts[i].color = new Color32(186, 186, 186, byte.MaxValue);
+				this.levelImgs[i].color = new Color32(186, 186, 186, 255);
+				this.levelTxts[i].color = new Color32(186, 186, 186, 255);
 			}
 		}
-		float x = -0.22f - 0.6f * (float)GameManager.CurrentSelectLevelIndex;
+		float x = -0.22f - 0.6f * GameManager.CurrentSelectLevelIndex;
 		this.rectTrans.anchoredPosition = new Vector2(x, this.rectTrans.anchoredPosition.y);
 	}
 
@@ -54,19 +54,14 @@ public class LevelActiveUI : MonoBehaviour
 	public void NextLevel()
 	{
 		int currentSelectLevelIndex = GameManager.CurrentSelectLevelIndex;
-		UnityEngine.Debug.Log(string.Concat(new object[]
-		{
-			currentSelectLevelIndex,
-			"解锁关卡",
-			this.lastlevel
-		}));
+		Debug.Log(currentSelectLevelIndex + "解锁关卡" + this.lastlevel);
 		if (this.lastlevel != currentSelectLevelIndex && currentSelectLevelIndex >= 0)
 		{
 			if (this.lastlevel >= 0)
 			{
 				this.levelImgs[this.lastlevel].transform.localScale = Vector3.one;
-				this.levelImgs[this.lastlevel].color = new Color32(186, 186, 186, byte.MaxValue);
-				this.levelTxts[this.lastlevel].color = new Color32(186, 186, 186, byte.MaxValue);
+				this.levelImgs[this.lastlevel].color = new Color32(186, 186, 186, 255);
+				this.levelTxts[this.lastlevel].color = new Color32(186, 186, 186, 255);
 			}
 			this.lastlevel = currentSelectLevelIndex;
 		}
@@ -74,8 +69,8 @@ public class LevelActiveUI : MonoBehaviour
 		{
 			return;
 		}
-		float endValue = -0.22f - 0.6f * (float)currentSelectLevelIndex;
-		this.rectTrans.DOAnchorPosX(endValue, 0.3f, false);
+		float endValue = -0.22f - 0.6f * currentSelectLevelIndex;
+		this.rectTrans.DOAnchorPosX(endValue, 0.3f);
 		this.levelImgs[currentSelectLevelIndex].transform.DOScale(1.6f, 0.3f);
 		this.levelImgs[currentSelectLevelIndex].color = Color.white;
 		this.levelTxts[currentSelectLevelIndex].color = Color.white;

@@ -18,16 +18,16 @@ public class GoldShopScene : SceneCtrl
 
         if (TJCfg.adOpen && !GameManager.IsNoAD())
         {
-            RectTransform transform = this.bg.rectTransform;
-            transform.localPosition = new Vector3(0f, -0.7f, 0f);
-            transform.sizeDelta = new Vector2(5.87f, 8.2f);
+            RectTransform bgRect = this.bg.rectTransform;
+            bgRect.localPosition = new Vector3(0f, -0.7f, 0f);
+            bgRect.sizeDelta = new Vector2(5.87f, 8.2f);
             this.ShowRomaveAdGo();
         }
         else
         {
-            RectTransform transform2 = this.bg.rectTransform;
-            transform2.localPosition = Vector3.zero;
-            transform2.sizeDelta = new Vector2(5.87f, 6.8f);
+            RectTransform bgRect = this.bg.rectTransform;
+            bgRect.localPosition = Vector3.zero;
+            bgRect.sizeDelta = new Vector2(5.87f, 6.8f);
             this.romaveAdGo.SetActive(false);
         }
     }
@@ -113,9 +113,9 @@ public class GoldShopScene : SceneCtrl
             GameManager.RemoveAD();
             TJSDKBase.Instance.ShowToast("购买成功");
 
-            RectTransform transform = bg.rectTransform;
-            transform.localPosition = Vector3.zero;
-            transform.sizeDelta = new Vector2(5.87f, 6.8f);
+            RectTransform bgRect = bg.rectTransform;
+            bgRect.localPosition = Vector3.zero;
+            bgRect.sizeDelta = new Vector2(5.87f, 6.8f);
             this.romaveAdGo.SetActive(false);
 
             TJAds.RemoveBanner(new TJAds.Param());

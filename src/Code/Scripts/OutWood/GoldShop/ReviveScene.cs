@@ -24,11 +24,11 @@ public class ReviveScene : SceneCtrl
 
     private void Update()
     {
-        if (this.ReadTime > 0.0f)
+        if (this.ReadTime > 0f)
         {
             this.ReadTime -= Time.deltaTime;
             this.TimeCircle.fillAmount = this.ReadTime / 9.9f;
-            if (this.NoObj.transform.localScale.x == 0.0 && (double)this.ReadTime < 8.0)
+            if (this.NoObj.transform.localScale.x == 0f && this.ReadTime < 8f)
                 this.NoObj.transform.DOScale(Vector3.one * 0.01f, 0.2f).SetEase(Ease.OutBack);
         }
         else

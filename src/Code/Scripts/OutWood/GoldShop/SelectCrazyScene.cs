@@ -10,7 +10,7 @@ public class SelectCrazyScene : SceneCtrl
     private void Awake()
     {
         Debug.Log("-----SelectLevelScene---Awake-------");
-        SelectCrazyScene.Instance = this;
+        Instance = this;
     }
 
     private void Start()

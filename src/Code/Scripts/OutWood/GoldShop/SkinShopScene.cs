@@ -30,7 +30,7 @@ public class SkinShopScene : SceneCtrl
 
     private void Awake()
     {
-        SkinShopScene.instance = this;
+        instance = this;
     }
 
     private void OnEnable()
@@ -53,8 +53,8 @@ public class SkinShopScene : SceneCtrl
         this._own = PlayerPrefs.HasKey(string.Format("BalloonSkin{0}", id));
         this.BtnText.text = this._own ? "选择" : "购买";
         this.PriceObj.SetActive(!this._own);
-        Debug.Log((object)("GameManager.BalloonSkinID" + (object)GameManager.BalloonSkinID));
-        Debug.Log((object)("id" + (object)id));
+        Debug.Log("GameManager.BalloonSkinID" + GameManager.BalloonSkinID);
+        Debug.Log("id" + id);
         this.BtnObj.SetActive(GameManager.BalloonSkinID != id);
     }
 
