@@ -8,13 +8,13 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-// One test per job of JOBS.md through the built example (Game): type the job's commands, read what it printed and saved.
+// One test per job through the built example (Game): type the job's commands, read what it printed and saved.
 public class JobTests
 {
     const string GetGold = "call GameManager get_Gold";
 
     [Fact]
-    public void J01_Start_first_marks_daily_init_and_a_kept_save()
+    public void Start_first_marks_daily_init_and_a_kept_save()
     {
         var g = new Game();
         string o = g.Run("hole", L("wait 0.3; show Canvas/Title; show Canvas/Title/Best; show AudioManager"));
@@ -37,7 +37,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J02_Endless_run_until_a_hit_then_Title_and_record()
+    public void Endless_run_until_a_hit_then_Title_and_record()
     {
         var g = new Game();
         var c = L("call Canvas/Title EndLessModeBtnClick; wait 0.3; show Canvas/Game; wait 2.7; show Canvas/Game/Score/Text; wait 2; show Canvas/Game/Score/Text")
@@ -85,7 +85,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J03_Level_mode_plays_level_1_and_unlocks_level_2()
+    public void Level_mode_plays_level_1_and_unlocks_level_2()
     {
         var g = new Game();
         string o = SelectAndPlay(g, "LevelModeBtnClick", "SelectLevelPanel", "wait 52; show Stage36(Clone)/BG/StageNum; wait 10");
@@ -95,7 +95,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J04_Crazy_mode_at_speed_4_unlocks_the_next_level()
+    public void Crazy_mode_at_speed_4_unlocks_the_next_level()
     {
         var g = new Game();
         string o = SelectAndPlay(g, "CrazyModeBtnClick", "SelectCrazyPanel", "wait 9; show Stage32(Clone)/BG; wait 1; show Stage32(Clone)/BG; wait 30");
@@ -107,7 +107,7 @@ public class JobTests
     }
 
     [Fact]
-    public async Task J05_Challenge_pass_per_scene_next_home_and_the_end()
+    public async Task Challenge_pass_per_scene_next_home_and_the_end()
     {
         const string G = "Canvas/Game/";
         var challenge = Run("challenge", null, "", L($"call Canvas/Title ChallengeModeBtnClick; wait 20; show {G}Progress; wait 20; show {G}Progress; "
@@ -146,7 +146,7 @@ public class JobTests
     };
 
     [Fact]
-    public void J06_Hole_drag_swallow_clear_and_SUPER()
+    public void Hole_drag_swallow_clear_and_SUPER()
     {
         const string C = "show GameObj/Circle", Btn = "show Canvas/Game/Hole/SuperBtn", Super = "call Canvas/Game/Hole SuperBtnClick";
         var steps = new List<(double, string)>
@@ -186,7 +186,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J06_Hole_fail_panel_pause_restart_home()
+    public void Hole_fail_panel_pause_restart_home()
     {
         const string H = "Canvas/Game/Hole";
         string o = new Game(Save("\"CurrentSelectLevelIndexPrefs\":1")).Run("hole", L("call Canvas/Title ChallengeModeBtnClick; wait 2.5; "
@@ -213,7 +213,7 @@ public class JobTests
     }
 
     [Fact]
-    public async Task J07_Finish_panel_and_3x_reward()
+    public async Task Finish_panel_and_3x_reward()
     {
         const string F = "Canvas/Game/PassFinishPanel";
         string[] finish = L($"show {F}; show {F}/BestScore; show {F}/Level; show {F}/Coins; show {F}/Star1; show {F}/Star2; show {F}/RewardBtn; "
@@ -251,7 +251,7 @@ public class JobTests
     static readonly (double, string)[] HoleHit = { (0, "call Canvas/Title ChallengeModeBtnClick"), (2.5, "mouse 360 640 down"), (2.5, "mouse 60 1140") };
 
     [Fact]
-    public async Task J08_Revive_count_No_gold_revive_time_out()
+    public async Task Revive_count_No_gold_revive_time_out()
     {
         Func<int, string> saved = gold => Save("\"CurrentSelectLevelIndexPrefs\":1,\"Gold\":" + gold);
         var poor = Run("hole", saved(40), "oppo", Timeline(HoleHit.Concat(Enumerable.Range(0, 25).Select(i => (22 + i * 0.5, "show Canvas/Revive/Time")))
@@ -302,7 +302,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J09_Skin_shop_pages_buys_wears_and_ad_coins()
+    public void Skin_shop_pages_buys_wears_and_ad_coins()
     {
         const string S = "Canvas/SkinShop";
         var g = new Game(Save("\"Gold\":100"));
@@ -330,7 +330,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_Title_skin_strip_buys_and_wears()
+    public void Title_skin_strip_buys_and_wears()
     {
         const string T = "Canvas/Title/TitleScrollRect", I = T + "/Content/";
         var g = new Game(Save("\"Gold\":100"));
@@ -348,7 +348,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_Gold_shop_limit_box_and_unpaid_purchases()
+    public void Gold_shop_limit_box_and_unpaid_purchases()
     {
         const string S = "Canvas/GoldShop";
         var g = new Game(Save("\"Gold\":5"));
@@ -367,7 +367,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_Gift_code_gives_its_skin_and_10_gold()
+    public void Gift_code_gives_its_skin_and_10_gold()
     {
         var g = new Game();
         string o = g.Run("protect", L("call Canvas/Title OpenGift; wait 0.5; type Canvas/Gift/Input BBLLA0001; call Canvas/Gift Sure; show Canvas/Gift/Tip; "
@@ -380,7 +380,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_Explanation_opens_over_Title_and_closes()
+    public void Explanation_opens_over_Title_and_closes()
     {
         string o = new Game().Run("protect", L("call Canvas/Title OpenExplanation; wait 0.5; show Canvas/Explanation; show Canvas/Title; "
             + "call Canvas/Explanation Close; wait 0.5; show Canvas/Explanation; show Canvas/Title"));
@@ -390,7 +390,7 @@ public class JobTests
     }
 
     [Fact]
-    public async Task J14_Title_reward_coins_and_wheel_count()
+    public async Task Title_reward_coins_and_wheel_count()
     {
         string[] watch = L("call Canvas/Title WatchAdBtnClick; wait 0.1; show Canvas/Title/Gold; show Canvas/Title/LeftTimeText");
         Game protect = new Game(), wheel = new Game();
@@ -410,7 +410,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_Music_switches_flip_volume_and_buttons()
+    public void Music_switches_flip_volume_and_buttons()
     {
         const string M = "Canvas/HolePanel/SettingPanel/Bg/MusicBtn/";
         var g = new Game();
@@ -430,7 +430,7 @@ public class JobTests
     }
 
     [Fact]
-    public async Task J16_Sign_in_single_double_and_in_order()
+    public async Task Sign_in_single_double_and_in_order()
     {
         const string Q = "Canvas/HolePanel/QianDaoPanel", P = "call Canvas/HolePanel ";
         DateTime y = DateTime.Now.AddDays(-1);
@@ -454,7 +454,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J17_Hole_skins_unlock_use_default_and_trial()
+    public void Hole_skins_unlock_use_default_and_trial()
     {
         const string B = "Canvas/HolePanel/SkinPanel/Bg/", P = "call Canvas/HolePanel ", Sure = P + "SkinSureBtnClick", C = "show GameObj/Circle/circle";
         Func<int, string> item = n => P + "SkinItemBtnClick " + B + n;
@@ -479,7 +479,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J18_Help_and_settings_panels_scale_and_close()
+    public void Help_and_settings_panels_scale_and_close()
     {
         const string H = "Canvas/HolePanel/HelpPanel", S = "Canvas/HolePanel/SettingPanel", P = "call Canvas/HolePanel ";
         string o = new Game().Run("hole", L($"{P}HelpBtnClick; wait 0.2; show {H}/Bg; wait 0.5; show {H}/Bg; {P}HelpCloseClick; wait 0.2; show {H}; "
@@ -497,7 +497,7 @@ public class JobTests
     const string GameOverTitle = "call Canvas/Title ChangeToGame; wait 0.5; call Canvas/Game GoBackHomeBtn; wait 0.5";
 
     [Fact]
-    public async Task J19_Rate_prompt_and_its_reward()
+    public async Task Rate_prompt_and_its_reward()
     {
         const string P = "Canvas/Commit/CommitPanel";
         var taptap = new Game();
@@ -526,7 +526,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J20_Localization_binds_English_and_unbinds()
+    public void Localization_binds_English_and_unbinds()
     {
         var g = new Game();
         g.Env["LANG"] = "en_US.UTF-8";
@@ -541,7 +541,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J21_Escape_quits_and_keeps_the_save()
+    public void Escape_quits_and_keeps_the_save()
     {
         var g = new Game();
         string o = g.Run("protect", L("call Canvas/Title WatchAdBtnClick; key Escape; show Canvas/Title"));
@@ -551,7 +551,7 @@ public class JobTests
     }
 
     [Fact]
-    public async Task J22_Ads_logged_on_desktop_shown_on_a_phone_and_promos()
+    public async Task Ads_logged_on_desktop_shown_on_a_phone_and_promos()
     {
         const string I = "Canvas/PushIconPanel", P = "Canvas/PushPannel";
         var desktop = Run("protect", null, "", L($"{GameOverTitle}; wait 1.5; show {I}/Icon"));
@@ -582,7 +582,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J23_Analytics_events_and_levels()
+    public void Analytics_events_and_levels()
     {
         string o = new Game(Save("\"CurrentSelectLevelIndexPrefs\":1")).Run("hole",
             Timeline(HoleHit.Concat(new[] { (27.5, "call Canvas/Game GoBackHomeBtn"), (28.0, "show Canvas/Title") })));
@@ -593,7 +593,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J24_Scene_helpers()
+    public void Scene_helpers()
     {
         const string L1 = "Canvas/Title/LevelBar/Level1", L3 = "Canvas/Title/LevelBar/Level3";
         string o = new Game(Save("\"CurrentSelectLevelIndexPrefs\":2")).Run("protect", L("show Background; wait 1; call GameObj/Launcher SetActive False; "
@@ -610,7 +610,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J25_Registries_and_audio()
+    public void Registries_and_audio()
     {
         const string M = "call Managers ", A = "call AudioManager ";
         var g = new Game();
@@ -634,7 +634,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J26_Phone_reward_through_the_queue_and_freeAd()
+    public void Phone_reward_through_the_queue_and_freeAd()
     {
         var g = new Game(Save("", "\"TJAds.freeAd\":\"False\""));
         g.Env["UNITY_PLATFORM"] = "Android";
@@ -646,7 +646,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J27_New_day_reset_and_level_0_unlocked()
+    public void New_day_reset_and_level_0_unlocked()
     {
         var g = new Game(Save("\"FirstGame\":1,\"DailyInit\":" + (Today() - 86400) + ",\"GoldShopBuy1\":0,\"CurrentSelectLevelIndexPrefs\":2",
             "\"UnlockLevel0\":\"0\""));
@@ -761,12 +761,12 @@ public class JobTests
     }
 }
 
-// J11's paid path: only a test may set the billing stand-in paid, so this one test builds the scene in-process.
+// The gold shop's paid path: only a test may set the billing stand-in paid, so this one test builds the scene in-process.
 [Collection("in-process")]
 public class JobTestsInProcess
 {
     [Fact]
-    public void J11_Paid_Buy1_once_and_BuyRemoveAd()
+    public void Paid_Buy1_once_and_BuyRemoveAd()
     {
         string prefs = Environment.GetEnvironmentVariable("UNITY_PREFS"), adOpenEnv = Environment.GetEnvironmentVariable("TJ_ADOPEN");
         bool adOpen = TJCfg.adOpen;
