@@ -1123,7 +1123,7 @@ public class HoleNewPanel : MonoBehaviour
         }
         tipsTxt.text = content;
         tipsTxt.gameObject.SetActive(true);
-        tipsTxt.color = new Color32(255, 255, 255, 255);
+        tipsTxt.color = Color.white;
         if (tipsSequence == null)
         {
             tipsSequence = DOTween.Sequence();

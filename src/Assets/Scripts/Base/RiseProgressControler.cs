@@ -5,7 +5,7 @@ public class RiseProgressControler : MonoSingleMode<RiseProgressControler>
     /// <summary>
     /// //气球出生时初始位置坐标 
     /// </summary>
-    public Vector3 RiseProgressBeginPosition = new Vector3(0,0,0);
+    public Vector3 RiseProgressBeginPosition = Vector3.zero;
 
     private void OnEnable()
     {
@@ -27,7 +27,7 @@ public class RiseProgressControler : MonoSingleMode<RiseProgressControler>
         GameManager.LevelProgress = 0;
 
         //防止加速度向上
-        this.transform.position = new Vector3(0, 0, 0);
+        this.transform.position = Vector3.zero;
 
         //水管初始位置设置
         RiseProgressBeginPosition = this.transform.localPosition;
@@ -67,7 +67,7 @@ public class RiseProgressControler : MonoSingleMode<RiseProgressControler>
     void Start ()
     {
         //防止加速度向上
-        this.transform.position = new Vector3(0, 0, 0);
+        this.transform.position = Vector3.zero;
     }
 	/// <summary>
 	/// 水管自适应进度值  
