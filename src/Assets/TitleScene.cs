@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using VELMENEX.DevKit;
+using TJ.DevKit;
 
 public class TitleScene : SceneCtrl
 {
@@ -71,7 +71,7 @@ public class TitleScene : SceneCtrl
 
 		if (GameManager.WatchTitleAdCountEveryDay <= 5) {
 			var param = new TJAds.Param ();
-			param.cbi.Add (VELMENEX.DevKit.EventType.发放奖励, () => {
+			param.cbi.Add (TJ.DevKit.EventType.发放奖励, () => {
 				if (GameManager.WatchTitleAdCountEveryDay <= 5) {
 					GameManager.Gold += addCoin;
 					if (GameCtrl.instance.gameMode == GameModel.wheel) {
@@ -89,7 +89,7 @@ public class TitleScene : SceneCtrl
 					TJSDKBase.Instance.AnalyzeEvent ("Free_Reward");
 				}
 			});
-			param.cbi.Add (VELMENEX.DevKit.EventType.没有广告, () => {
+			param.cbi.Add (TJ.DevKit.EventType.没有广告, () => {
 				TJSDKBase.Instance.ShowToast ("没有广告 无法获取金币");
 			});
 			TJAds.ShowReward (param);

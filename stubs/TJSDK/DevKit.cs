@@ -1,9 +1,9 @@
-// Stand-in for the TJ SDK's core (VELMENEX.DevKit): the SDK object, KBI, callbacks, channel, products.
+// Stand-in for the TJ SDK's core (TJ.DevKit): the SDK object, KBI, callbacks, channel, products.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace VELMENEX.DevKit
+namespace TJ.DevKit
 {
     public static class TJDK
     {
@@ -112,7 +112,7 @@ namespace VELMENEX.DevKit
         }
     }
 
-    // a type, not a namespace: ZenleLor names it as APP.Manager with only `using VELMENEX.DevKit`
+    // a type, not a namespace: ZenleLor names it as APP.Manager with only `using TJ.DevKit`
     public static class APP
     {
         public class Manager : KBI<Manager>
@@ -122,7 +122,7 @@ namespace VELMENEX.DevKit
     }
 }
 
-namespace VELMENEX.DevKit.Game.IAP
+namespace TJ.DevKit.Game.IAP
 {
     public class Data
     {
@@ -133,7 +133,7 @@ namespace VELMENEX.DevKit.Game.IAP
 
 namespace TJ.DM
 {
-    using VELMENEX.DevKit.Game.IAP;
+    using TJ.DevKit.Game.IAP;
 
     public static class Product
     {

@@ -2,9 +2,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using VELMENEX.DevKit;
+using TJ.DevKit;
 using BelviNia.Rate;
-using EventType = VELMENEX.DevKit.EventType;
+using EventType = TJ.DevKit.EventType;
 
 public class TJSDKBase
 {

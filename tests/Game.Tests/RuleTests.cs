@@ -5,9 +5,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
-using VELMENEX.DevKit;
+using TJ.DevKit;
 using Xunit;
-using EventType = VELMENEX.DevKit.EventType;
+using EventType = TJ.DevKit.EventType;
 
 /// <summary>
 /// Rules the jobs rest on, called in-process (one collection: the game's statics are shared).

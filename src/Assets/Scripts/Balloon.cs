@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using VELMENEX.DevKit;
+using TJ.DevKit;
 public class Balloon : MonoBehaviour {
 
     public static Balloon instance;

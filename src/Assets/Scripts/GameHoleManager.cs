@@ -231,13 +231,13 @@ public class GameHoleManager : MonoBehaviour
                 break;
             case RuntimePlatform.Android:
                 var param = new TJAds.Param();
-                param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+                param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
                       {
                           Debug.Log("安卓 金币奖励x3");
                           DOTween.To(() => GameManager.Gold, (x) => GameManager.Gold = x, GameManager.Gold + getCoins * 3, 0.5f);
                           rewardBtn.gameObject.SetActive(false);
                       });
-                param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
+                param.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
                      {
                          TJSDKBase.Instance.ShowToast("暂无广告，请稍后尝试");
                      });

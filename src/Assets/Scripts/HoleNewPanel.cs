@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using VELMENEX.DevKit;
+using TJ.DevKit;
 using DG.Tweening;
 
 public class HoleNewPanel : MonoBehaviour
@@ -345,7 +345,7 @@ public class HoleNewPanel : MonoBehaviour
                 case RuntimePlatform.Android:
                     Debug.Log("安卓签到奖励开始设置");
                     TJAds.Param param = new TJAds.Param();
-                    param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+                    param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
                     {
                         Debug.Log("双倍签到奖励");
                         DOTween.To(() => GameManager.Gold, x => GameManager.Gold = x, GameManager.Gold + 2 * GetCoin(qiandaoIndex), 0.5f);
@@ -357,7 +357,7 @@ public class HoleNewPanel : MonoBehaviour
 
                         SaveQiandaoData();
                     });
-                    param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
+                    param.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
                     {
                         TJSDKBase.Instance.ShowToast("暂无广告，请稍后尝试");
                     });
@@ -681,7 +681,7 @@ public class HoleNewPanel : MonoBehaviour
                             break;
                         case RuntimePlatform.Android:
                             TJAds.Param param = new TJAds.Param();
-                            param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+                            param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
                             {
                                 Debug.Log("皮肤试用奖励");
                                 skinUseTime = DateTime.Now.AddMinutes(4);
@@ -711,7 +711,7 @@ public class HoleNewPanel : MonoBehaviour
                                 holeSide.color = Color.white;//1
                                 holeSide.GetComponent<RectTransform>().sizeDelta = new Vector2(1.7017f, 1.7017f);//1
                             });
-                            param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
+                            param.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
                             {
                                 TJSDKBase.Instance.ShowToast("暂无广告，请稍后尝试");
                             });

@@ -1,5 +1,5 @@
 using UnityEngine;
-using VELMENEX.DevKit;
+using TJ.DevKit;
 
 public class init : MonoBehaviour {
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using VELMENEX.DevKit;
+using TJ.DevKit;
 
 /// <summary>
 /// 配置、广告、模块开关配置、游戏外部内容配置

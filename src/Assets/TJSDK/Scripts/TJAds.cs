@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using VELMENEX.DevKit;
-using EventType = VELMENEX.DevKit.EventType;
+using TJ.DevKit;
+using EventType = TJ.DevKit.EventType;
 
 
 public static class TJAds {

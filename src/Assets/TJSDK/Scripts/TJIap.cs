@@ -1,8 +1,8 @@
 using System;
-using VELMENEX.DevKit;
-using VELMENEX.DevKit.Game.IAP;
+using TJ.DevKit;
+using TJ.DevKit.Game.IAP;
 using UnityEngine;
-using EventType = VELMENEX.DevKit.EventType;
+using EventType = TJ.DevKit.EventType;
 
 /// <summary>
 /// 内购

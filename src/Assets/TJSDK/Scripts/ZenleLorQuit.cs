@@ -1,5 +1,5 @@
 using UnityEngine;
-using VELMENEX.DevKit;
+using TJ.DevKit;
 using BelviNia.TJAndroid.Tools;
 
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using VELMENEX.DevKit;
+using TJ.DevKit;
 using UnityEngine;
 
 /// <summary>

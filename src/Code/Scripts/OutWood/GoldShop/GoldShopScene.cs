@@ -38,14 +38,14 @@ public class GoldShopScene : SceneCtrl
             return;
         TJIap.Param param = new TJIap.Param();
         param.product = TJ.DM.Product._60金币;
-        param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+        param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
         {
             PlayerPrefs.SetInt("GoldShopBuy1", 0);
             this.LimitText.text = $"每日限购{(PlayerPrefs.HasKey("GoldShopBuy1") ? 1 : 0)}/1";
             GameManager.Gold += 60;
             TJSDKBase.Instance.ShowToast("60金币购买成功");
         });
-        param.cbi.Add(VELMENEX.DevKit.EventType.不发奖励, () =>
+        param.cbi.Add(TJ.DevKit.EventType.不发奖励, () =>
         {
             TJSDKBase.Instance.ShowToast("60金币购买失败");
         });
@@ -56,13 +56,13 @@ public class GoldShopScene : SceneCtrl
     {
         TJIap.Param param = new TJIap.Param();
         param.product = TJ.DM.Product._90金币;
-        param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+        param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
         {
             GameManager.Gold += 90;
             TJSDKBase.Instance.ShowToast("90金币购买成功");
             TJSDKBase.Instance.ShowToast("90金币购买成功");
         });
-        param.cbi.Add(VELMENEX.DevKit.EventType.不发奖励, () =>
+        param.cbi.Add(TJ.DevKit.EventType.不发奖励, () =>
         {
             TJSDKBase.Instance.ShowToast("90金币购买失败");
         });
@@ -73,12 +73,12 @@ public class GoldShopScene : SceneCtrl
     {
         TJIap.Param param = new TJIap.Param();
         param.product = TJ.DM.Product._210金币;
-        param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+        param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
         {
             GameManager.Gold += 210;
             TJSDKBase.Instance.ShowToast("210金币购买成功");
         });
-        param.cbi.Add(VELMENEX.DevKit.EventType.不发奖励, () =>
+        param.cbi.Add(TJ.DevKit.EventType.不发奖励, () =>
         {
             TJSDKBase.Instance.ShowToast("210金币购买失败");
         });
@@ -89,13 +89,13 @@ public class GoldShopScene : SceneCtrl
     {
         TJIap.Param param = new TJIap.Param();
         param.product = TJ.DM.Product._360金币;
-        param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+        param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
         {
             GameManager.Gold += 360;
             TJSDKBase.Instance.ShowToast("360金币购买成功");
             TJSDKBase.Instance.ShowToast("360金币购买成功");
         });
-        param.cbi.Add(VELMENEX.DevKit.EventType.不发奖励, () =>
+        param.cbi.Add(TJ.DevKit.EventType.不发奖励, () =>
         {
             TJSDKBase.Instance.ShowToast("360金币购买失败");
         });
@@ -108,7 +108,7 @@ public class GoldShopScene : SceneCtrl
         {
             product = TJ.DM.Product._移除广告,
         };
-        p.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+        p.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
         {
             GameManager.RemoveAD();
             TJSDKBase.Instance.ShowToast("购买成功");
@@ -120,7 +120,7 @@ public class GoldShopScene : SceneCtrl
 
             TJAds.RemoveBanner(new TJAds.Param());
         });
-        p.cbi.Add(VELMENEX.DevKit.EventType.不发奖励, () => {
+        p.cbi.Add(TJ.DevKit.EventType.不发奖励, () => {
             TJSDKBase.Instance.ShowToast("购买失败");
         });
         TJIap.Purchase(p);

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using VELMENEX.DevKit;
+using TJ.DevKit;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -56,7 +56,7 @@ public class ReviveScene : SceneCtrl
                 break;
             case RuntimePlatform.Android:
                 TJAds.Param param = new TJAds.Param();
-                param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+                param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
                 {
                     Debug.Log("看视频复活");
                     GameCtrl.Bo_GameRevive = false;
@@ -66,12 +66,12 @@ public class ReviveScene : SceneCtrl
                         return;
                     Debug.Log("奖励金币 50");
                 });
-                param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
+                param.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
                 {
                     HasWatchAd = false;
                     TJSDKBase.Instance.ShowToast("暂无广告，请稍后尝试");
                 });
-                param.cbi.Add(VELMENEX.DevKit.EventType.不发奖励, () =>
+                param.cbi.Add(TJ.DevKit.EventType.不发奖励, () =>
                 {
                     HasWatchAd = false;
                 });

@@ -98,7 +98,7 @@ public class SkinShopScene : SceneCtrl
         int addCoin = UnityEngine.Random.Range(10, 20);
 
         TJAds.Param param = new TJAds.Param();
-        param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+        param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
         {
             if (GameManager.WatchAdCountEveryDay <= 5)
             {
@@ -121,7 +121,7 @@ public class SkinShopScene : SceneCtrl
 
             }
         });
-        param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
+        param.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
         {
             TJSDKBase.Instance.ShowToast("暂无广告，请稍后尝试");
         });
