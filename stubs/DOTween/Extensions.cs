@@ -128,11 +128,6 @@ namespace DG.Tweening
             return a + (b - a) * k;
         }
 
-        static float Snap(float v, bool snapping)
-        {
-            return snapping ? (float)Math.Round(v) : v;
-        }
-
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return DOTween.Make(target, () => target.localScale, x => target.localScale = x, endValue, duration,
@@ -144,42 +139,42 @@ namespace DG.Tweening
             return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return DOTween.Make(target, () => target.localPosition.x, x =>
             {
                 Vector3 p = target.localPosition;
-                p.x = Snap(x, snapping);
+                p.x = x;
                 target.localPosition = p;
             }, endValue, duration, Lerp);
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return DOTween.Make(target, () => target.localPosition.y, x =>
             {
                 Vector3 p = target.localPosition;
-                p.y = Snap(x, snapping);
+                p.y = x;
                 target.localPosition = p;
             }, endValue, duration, Lerp);
         }
 
-        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
             return DOTween.Make(target, () => target.anchoredPosition.x, x =>
             {
                 Vector2 p = target.anchoredPosition;
-                p.x = Snap(x, snapping);
+                p.x = x;
                 target.anchoredPosition = p;
             }, endValue, duration, Lerp);
         }
 
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
             return DOTween.Make(target, () => target.anchoredPosition.y, x =>
             {
                 Vector2 p = target.anchoredPosition;
-                p.y = Snap(x, snapping);
+                p.y = x;
                 target.anchoredPosition = p;
             }, endValue, duration, Lerp);
         }
